@@ -7,6 +7,7 @@ using Assets.Content.Scripts.System;
 using Assets.Content.Scripts.Tutorials.Second;
 using Assets.Content.Scripts.UI;
 using Assets.Content.Scripts.UI.Screens;
+using Assets.Content.Scripts.Utilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -80,6 +81,7 @@ public class GameManager : MonoBehaviour
 
     private void SignForInMatchEvents()
     {
+        MatchController.OnMatchFinalized += Cup.Instance.SetUserMatchResult;
     }
 
     private void SignForCupEvents()
@@ -245,7 +247,7 @@ public class GameManager : MonoBehaviour
 
     public void StartMatch()
     {
-
+        Cup.Instance.PlayUserMatch();
         ApplicationController.IsGame = true;
         LevelLoader.Instance.LoadGame();
     }
@@ -290,7 +292,7 @@ public class GameManager : MonoBehaviour
     {
         // Results are saved and the reward is read from the competition's features before
         // DeleteCompetition runs.
-        UpdateCompetitionFeatures();
+        UpdateCompetitionFeatures(TournamentResult.Gold);
         PlayerStatisticsHandler.IncrementCurrencyCount(_currentCompetition.Features.Reward);
         PlayerStatisticsHandler.IncrementTournamentVictories();
         ApplicationController.Instance.UiController.ShowScreen(ScreenType.Victory);
@@ -299,14 +301,14 @@ public class GameManager : MonoBehaviour
 
     private void OnSecondPlace()
     {
-        UpdateCompetitionFeatures();
+        UpdateCompetitionFeatures(TournamentResult.Silver);
         ApplicationController.Instance.UiController.ShowScreen(ScreenType.SecondPlace);
         DeleteCompetition();
     }
 
-    private void UpdateCompetitionFeatures()
+    private void UpdateCompetitionFeatures(TournamentResult result)
     {
-        _currentCompetition.SetCompetitionResult(TournamentResult.Gold);
+        _currentCompetition.SetCompetitionResult(result);
         _currentCompetition.SaveCompetitionFeatures();
     }
 

@@ -11,6 +11,7 @@ public class NoAdButton : MonoBehaviour
 
     public void SetListeners()
     {
+        _button.onClick.RemoveListener(Buy);
         _button.onClick.AddListener(Buy);
     }
 

@@ -11,7 +11,6 @@ using Assets.Content.Scripts.UI.Widgets.ContentViews;
 using Assets.Content.Scripts.UI.Widgets.Messages;
 using Assets.Content.Scripts.UI.Windows;
 using Assets.Content.Scripts.Utils;
-using ZALTAVIO.UI.Widgets;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Content.Scripts.System;

@@ -5,7 +5,7 @@ namespace Assets.Content.Scripts.UI.Screens
     /// <summary>
     /// Serializable pair linking a screen type to its root GameObject, set in the inspector.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class ScreenIdentifier {
         [SerializeField]
         private ScreenType _screenType;

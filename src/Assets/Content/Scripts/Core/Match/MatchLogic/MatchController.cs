@@ -9,6 +9,7 @@ using Assets.Content.Scripts.System.ServerProvider.ServerRequest;
 using Assets.Content.Scripts.Core.Match.Banners;
 using Assets.Content.Scripts.Core.Match.Audience;
 using Assets.Content.Scripts.Core.Match.StrikeLogic;
+using Assets.Content.Scripts.Core.Tutorial.TutorialLogic;
 using Assets.Content.Scripts.Core.Pawn;
 using Assets.Content.Scripts.Core.Reward;
 using Assets.Content.Scripts.System.ServerProvider.SQLite;
@@ -35,6 +36,11 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         #region Public Fields
 
         public static MatchController Instance;
+
+        /// <summary>
+        /// Raised at the end of FinilizeData with the user's and the opponent's score.
+        /// </summary>
+        public static event Action<int, int> OnMatchFinalized;
 
         [SerializeField]
         private PreMatchBehavior _preMatchBehavior;
@@ -546,6 +552,14 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         private void SetTeamModels()
         {
             var competition = CurrentCompetition;
+            if (CurrentGameMode == GameMode.Cup && competition != null && competition.UserMatchInProgress)
+            {
+                var cupMatch = competition.CurrentUserMatch;
+                _userTeamModel = competition.UserTeam;
+                _aiTeamModel = cupMatch.HomeTeam == _userTeamModel ? cupMatch.GuestTeam : cupMatch.HomeTeam;
+                return;
+            }
+
             var pvpMatch = ApplicationController.Instance.PvPMatchLobby.Match;
 
             var myTeam = ApplicationController.Instance.PvPMatchLobby.MyTeam;
@@ -760,7 +774,7 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             _afterMatchPlayer.SetRandomAppearance();
 
             _afterMatchPlayerAnimatorControllerManager.Initialize();
-            _afterMatchPlayerAnimatorControllerManager.SetPosingAction(_matchResult == MatchResult.Won ? PawnPosingType.WinningPosing : PawnPosingType.LoosePosing);
+            _afterMatchPlayerAnimatorControllerManager.SetPosingAction(_matchResult == MatchResult.Won ? PawnPosingType.Happy : PawnPosingType.Sad);
         }
 
         private void DeactivateAfterMatchPlayer()
@@ -970,6 +984,13 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
                 yield return null;
             }
 
+            // On a first match the shot tutorial holds the turn until its window is closed.
+            ProceedShotTutorial();
+            while (!_isActive)
+            {
+                yield return null;
+            }
+
             if (_preMatchBehavior.IsActive)
             {
                 _preMatchBehavior.FadingBackgroundScreen.RunFadingBackground(FadingType.FadingBeforeKick);
@@ -979,12 +1000,13 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             SwitchCamera.share.IsFront = true;
             ShowNextTurnAnnounce();
             // Starting a swipe clears this flag (DeactivateKickerTurnTimer). If it is still set
-            // after 10 seconds, the shot counts as a miss.
+            // after 10 seconds of this same turn, the shot counts as a miss.
             _kickerTimerIsOn = true;
+            int kickerTurn = _turnsCount;
 
             yield return new WaitForSeconds(10);
 
-            if (_kickerTimerIsOn)
+            if (_kickerTimerIsOn && kickerTurn == _turnsCount)
             {
                 GameLogger.WriteLog("The time has run out! You missed this shot!");
                 RejectStrike();
@@ -1121,6 +1143,13 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         /// </summary>
         private void PrepareGoalkeeperTurn()
         {
+            // On a first match the goalkeeper tutorial comes first; closing it prepares the turn.
+            if (FirstLaunch)
+            {
+                ProceedGoalkeeperTutorial();
+                return;
+            }
+
             if (_playingWithBot)
             {
                 SetBotTurn();
@@ -1381,6 +1410,7 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             ConcludeMatch();
             StrikeController.Instance.Finilize();
             MatchesCounter.IncrementMatches();
+            OnMatchFinalized?.Invoke(UserScore, OpponentScore);
         }
 
         private void ProceedPvPCupMatch()

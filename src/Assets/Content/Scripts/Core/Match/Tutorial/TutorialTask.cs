@@ -25,9 +25,9 @@ namespace Assets.Content.Scripts.Core.Match.Tutorial
         /// Unity does not serialize auto-properties, so both handlers must be assigned in code at
         /// runtime before the task starts or is checked.
         /// </summary>
-        public System.Action StartTaskAction { get; set; }
+        public global::System.Action StartTaskAction { get; set; }
 
-        public System.Action<bool, Area> CheckingTaskAction { get; set; }
+        public global::System.Action<bool, Area> CheckingTaskAction { get; set; }
 
         public GameObject TaskViewRootGameObject
         {

@@ -1,5 +1,6 @@
 using Assets.Content.Scripts.Core.PvP.Core;
 using UnityEngine;
+using Assets.Content.Scripts.Utilities;
 using Assets.Content.Scripts.System;
 using Assets.Content.Scripts.Core.PvP.Common;
 using Assets.Content.Scripts.Core.RewardSystem;

@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Content.Scripts.Core.PvP.Common;
 using Assets.Content.Scripts.System;
 using UnityEngine;
+using Assets.Content.Scripts.Utilities;
 using Random = UnityEngine.Random;
 
 namespace Assets.Content.Scripts.Core.PvP.Teams

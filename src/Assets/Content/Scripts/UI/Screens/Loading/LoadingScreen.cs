@@ -47,7 +47,6 @@ namespace Assets.Content.Scripts.UI.Screens.Loading
         {
             UnSignEvents();
             _uiController.CloseScreen();
-            _uiController.ShowScreen(ScreenType.LoginScreen);
         }
 
         private void SignEvents()
@@ -62,7 +61,7 @@ namespace Assets.Content.Scripts.UI.Screens.Loading
             EventsHolder.Instance.ServerProviderInitializeCompliteEvent -= Close;
         }
 
-        private void UpdateStatus(ServerProvider.DownloadStatus downloadStatus)
+        private void UpdateStatus(DownloadStatus downloadStatus)
         {
             var indicatorValueInt = downloadStatus.Index;
             var indicatorMaxValueInt =

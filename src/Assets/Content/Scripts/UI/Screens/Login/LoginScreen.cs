@@ -17,7 +17,7 @@ namespace Assets.Content.Scripts.UI.Screens.Login
         [SerializeField]
         private UserInfoView _userInfoView;
 
-        private ServerProvider.PlayerInformation _playerInformation;
+        private PlayerInformation _playerInformation;
         
         public void Initialize()
         {

@@ -111,13 +111,14 @@ namespace Assets.Content.Scripts.UI.Screens.PvPScreen
             int playerRanking = ApplicationController.Instance.DataBaseHolder.PlayerInformation.Ranking;
             int playerCountryId = ApplicationController.Instance.DataBaseHolder.PlayerInformation.CountryId;
 
-            // Keys 0..2 form the payload layout the receiver reads: team id, name, ranking. The
-            // country id read above is not sent.
+            // Keys 0..3 form the payload layout the receiver reads: team id, name, ranking,
+            // country id.
             Dictionary<byte, object> eventContent = new Dictionary<byte, object>
             {
                 {0, _currentTeamNumber},
                 {1, playerName},
-                {2, playerRanking}
+                {2, playerRanking},
+                {3, playerCountryId}
             };
 
             PvPNetworkClient.SendEvent(PvPNetworkEventCode.Event_PlayerConnected, eventContent);

@@ -1,5 +1,4 @@
 using Assets.Content.Scripts.Core.Match.MatchLogic;
-using Assets.Content.Scripts.Core.Team;
 using Assets.Content.Scripts.System;
 using UnityEngine;
 
@@ -8,7 +7,7 @@ namespace Assets.Content.Scripts.UI.Screens.RestartMatch
     public class RestartMatchScreen : MonoBehaviour
     {
         [SerializeField] private MatchView _currentMatchView;
-        public void Initialize(Core.Match.Match<Team> match)
+        public void Initialize(global::Match<Team> match)
         {
             UpdateMatchView(match);
             
@@ -22,7 +21,7 @@ namespace Assets.Content.Scripts.UI.Screens.RestartMatch
             gameObject.SetActive(false);
         }
 
-        private void UpdateMatchView(Core.Match.Match<Team> match)
+        private void UpdateMatchView(global::Match<Team> match)
         {
             _currentMatchView.SetHomeTeamName(match.HomeTeam.ShortName);
             _currentMatchView.SetGuestTeamName(match.GuestTeam.ShortName);

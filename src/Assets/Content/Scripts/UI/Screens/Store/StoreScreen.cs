@@ -85,9 +85,8 @@ namespace Assets.Content.Scripts.UI.Screens.Store
 
         private void BuyEnergy()
         {
-            // The purchase result argument is ignored. Success is handled only through this
-            // callback.
-            _endLessEnergyItem.Buy(a =>{ OnEndlessEnergyPurchaseSucceeded();});
+            // Only a paid purchase (a == true) grants endless energy.
+            _endLessEnergyItem.Buy(a =>{ if (a) OnEndlessEnergyPurchaseSucceeded();});
         }
 
         private void OnEndlessEnergyPurchaseSucceeded()
@@ -100,7 +99,7 @@ namespace Assets.Content.Scripts.UI.Screens.Store
 
         private void BuyNoAds()
         {
-            _noAdItem.Buy(a => { OnNoAdsPurchaseSucceeded();});
+            _noAdItem.Buy(a => { if (a) OnNoAdsPurchaseSucceeded();});
         
         }
         private void OnNoAdsPurchaseSucceeded()

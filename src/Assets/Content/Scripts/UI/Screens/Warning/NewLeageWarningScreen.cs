@@ -20,7 +20,7 @@ namespace Assets.Content.Scripts.UI.Screens.Warning
         [Space]
         [SerializeField] private RatingBarView _ratingBarView;
         
-        private Cup _cup;
+        private global::Cup _cup;
 
         public void Initialize()
         { 

@@ -20,7 +20,7 @@ namespace Assets.Content.Scripts.UI.Screens._InMatchScreen
         {
             // Speed is alpha removed per fixed step. For example, 0.05 fades from 1 to 0 in 20
             // steps.
-            _currentSpeed = fadingType == FadingType.AfterMenu ? _fadingAfterMenuSpeed : _fadingBeforeKickSpeed;
+            _currentSpeed = fadingType == FadingType.FadingAfterMenu ? _fadingAfterMenuSpeed : _fadingBeforeKickSpeed;
             Reset();
             // Calling this again while a fade is running starts a second coroutine, and both lower
             // the alpha.

@@ -182,7 +182,7 @@ namespace Assets.Content.Scripts.UI.Screens.Cup.GroupStage
             DeactivateGroupStageMask();
 
             _startPlayOffButton.onClick.RemoveAllListeners();
-            _startPlayOffButton.onClick.AddListener(() => _uiController.ShowScreen(ScreenType.NextMatch));
+            _startPlayOffButton.onClick.AddListener(_uiController.GetGameManager.StartMatch);
         }
 
         //Table

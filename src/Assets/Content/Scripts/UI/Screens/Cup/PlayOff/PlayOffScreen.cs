@@ -169,7 +169,7 @@ namespace Assets.Content.Scripts.UI.Screens.Cup.PlayOff
         {
             _playOffStageMatchViews.ForEach(v =>
             {
-                v.ToList().ForEach(k => k.SetActive(true));
+                v.ToList().ForEach(k => k.gameObject.SetActive(true));
             });
         }
 

@@ -68,7 +68,7 @@ namespace Assets.Content.Scripts.UI.Screens.Matches.NextMatch
         private Animator _startGameAnimator;       
 
         NextMatchScreenStatus _screenStatus;
-        ServerProvider.PlayerInformation _homePlayerInformation;
+        PlayerInformation _homePlayerInformation;
         PvPPlayerInfo _guestPlayerInformation;
 
         Vector2 _homePanelPosition;

@@ -1,0 +1,9 @@
+namespace Assets.Content.Scripts.Core.Pawn
+{
+    public enum PawnFinalStatus
+    {
+        Default,
+        Win,
+        Lose
+    }
+}

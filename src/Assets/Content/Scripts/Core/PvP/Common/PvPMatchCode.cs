@@ -1,0 +1,8 @@
+namespace Assets.Content.Scripts.Core.PvP.Common
+{
+    public enum PvPMatchCode
+    {
+        SimpleMatch,
+        CupMatch
+    }
+}

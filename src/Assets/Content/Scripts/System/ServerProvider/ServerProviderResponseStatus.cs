@@ -1,0 +1,8 @@
+namespace Assets.Content.Scripts.System.ServerProvider
+{
+    public enum ServerProviderResponseStatus
+    {
+        Success,
+        Error
+    }
+}

@@ -1,0 +1,31 @@
+namespace Assets.Content.Scripts.UI.Screens
+{
+    public enum ScreenType
+    {
+        LoadingScreen,
+        LoginScreen,
+        Start,
+        Options,
+        TeamSelection,
+        CountrySelectionScreen,
+        Store,
+        RatingScreen,
+        HallOfFameScreen,
+        SeasonCompletedScreen,
+        EndedEnergyScreen,
+        NoInternetScreen,
+        NextMatch,
+        PVPCupScreen,
+        PvPScreen,
+        CupSelection,
+        GroupStage,
+        PlayOff,
+        Victory,
+        Defeat,
+        SecondPlace,
+        NewGameWarningScreen,
+        QuickLoadingScreen,
+        CriticalUpdateScreen,
+        NeedUpdateScreen
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Content.Scripts.UI.Screens._InMatchScreen
+{
+    public enum FadingType
+    {
+        FadingAfterMenu,
+        FadingBeforeKick
+    }
+}
