@@ -25,15 +25,20 @@ public static class Game
 
     private static readonly StringWriter Output = new StringWriter();
     private static Server _server;
+    private static bool _serverChosen;
 
     /// <summary>What the game printed (logs and errors) since the last Boot.</summary>
     public static string Log => Output.ToString();
 
-    /// <summary>Starts a server with fresh state (stopping the one running), or none when offline.</summary>
+    /// <summary>
+    /// Starts a server with fresh state (stopping the one running), or none when offline; the next
+    /// Boot keeps it.
+    /// </summary>
     public static void StartServer(bool seasonEnded = false, bool offline = false)
     {
         _server?.Stop();
         _server = null;
+        _serverChosen = true;
         var port = FreePort();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", $"http://127.0.0.1:{port}/");
         if (offline)
@@ -43,15 +48,17 @@ public static class Game
     }
 
     /// <summary>
-    /// A new run of the game: statics reset, the data folder wiped unless kept (a restart), a
-    /// server started if none runs, the Loading scene loaded and run for the given game time.
+    /// A new run of the game: statics reset, the data folder wiped and a fresh server started unless
+    /// kept (a restart keeps both; StartServer before Boot chooses the server), the Loading scene
+    /// loaded and run for the given game time.
     /// </summary>
     public static PlayerSession Boot(bool keepData = false, float seconds = 2f)
     {
         Console.SetOut(Output);
         Output.GetStringBuilder().Clear();
-        if (_server == null && Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
+        if (!keepData && !_serverChosen)
             StartServer();
+        _serverChosen = false;
         if (!keepData && Directory.Exists(DataFolder))
             Directory.Delete(DataFolder, true);
         EngineHost.Reset(DataFolder);

@@ -56,6 +56,7 @@ public static partial class GameScenes
         var controller = app.AddComponent<ApplicationController>();
         Set(controller, "_uiControllerPrefab", BuildUIController());
         Set(controller, "_levelLoaderPrefab", Add<LevelLoader>(Holder, "LevelLoader"));
+        // Its required PvPNetworkOperationsHandler comes with it and subscribes in its own Start.
         Set(controller, "_pvPNetworkClientPrefab", Add<PvPNetworkClient>(Holder, "PvPNetworkClient"));
         var lobby = Add<PvPMatchLobby>(Holder, "PvPMatchLobby");
         Set(lobby, "_pvpPlayerInfoGenerator", new PvPPlayerInfoGenerator());
@@ -157,7 +158,7 @@ public static partial class GameScenes
         var playOff = Screen<PlayOffScreen>(ScreenType.PlayOff);
         var bracket = Add<PlayOffView>(playOff.gameObject, "PlayOffView");
         foreach (var (field, count) in new[] { ("_firstPlayOffStageMatchViews", 8), ("_secondPlayOffStageMatchViews", 4), ("_quaterFinalMatchViews", 2), ("_finalMatchView", 1) })
-            Set(bracket, field, Enumerable.Range(1, count).Select(i => Hidden(MatchRow(bracket.gameObject, field.TrimStart('_') + i))).ToArray());
+            Set(bracket, field, Enumerable.Range(1, count).Select(i => Hide(MatchRow(bracket.gameObject, field.TrimStart('_') + i))).ToArray());
         Set(playOff, "_playOffView", bracket);
         Set(playOff, "_stageIndicators", Enumerable.Range(1, 7).Select(i => Child(playOff.gameObject, "stage" + i, false)).ToArray());
 
@@ -215,7 +216,7 @@ public static partial class GameScenes
         }
         Set(rating, "_personalStatisticsView", statistics);
         var tabTitle = Label(go, "CountryRatingTitle", "COUNTRY RATING");
-        Set(rating, "_ratingTabLabelValues", new[] { tabTitle, Hidden(Label(go, "WorldRatingTitle", "WORLD RATING")) });
+        Set(rating, "_ratingTabLabelValues", new[] { tabTitle, Hide(Label(go, "WorldRatingTitle", "WORLD RATING")) });
         Set(rating, "_ratingTabIconValues", new Sprite[2]);
         var pages = Add<ScrollBarIndicator>(go, "PageMarks");
         Set(pages, "_stepMarkers", new[] { Child(pages.gameObject, "page1"), Child(pages.gameObject, "page2", false) });
@@ -251,9 +252,9 @@ public static partial class GameScenes
         Set(panel, "guestTeamPannel", away);
         panel.homeTeam = Add<TeamInCupView>(home, "homeTeam");
         panel.guestTeam = Add<TeamInCupView>(away, "guestTeam");
-        Set(panel, "startingPannel", Label(panel.gameObject, "startingPannel", "FIGHT").gameObject);
-        Set(panel, "searchPannel", Label(panel.gameObject, "searchPannel", "SEARCHING").gameObject);
-        Set(panel, "winLable", Label(panel.gameObject, "winLable", "WIN").gameObject);
+        Set(panel, "startingPannel", Hide(Label(panel.gameObject, "startingPannel", "FIGHT")).gameObject);
+        Set(panel, "searchPannel", Hide(Label(panel.gameObject, "searchPannel", "SEARCHING")).gameObject);
+        Set(panel, "winLable", Hide(Label(panel.gameObject, "winLable", "WIN")).gameObject);
         return panel;
     }
 
@@ -261,7 +262,7 @@ public static partial class GameScenes
     private static ElementInRatingView RatingRow(GameObject parent, string name)
     {
         var row = Add<ElementInRatingView>(parent, name);
-        Set(row, "_highlightedBackground", Hidden(Label(row.gameObject, "highlightedBackground", "*")).gameObject);
+        Set(row, "_highlightedBackground", Hide(Label(row.gameObject, "highlightedBackground", "*")).gameObject);
         Set(row, "_evenBackground", Child(row.gameObject, "evenBackground", false));
         Set(row, "_positionFrameHolder", Hidden<Image>(row.gameObject, "positionFrameHolder"));
         return row;
@@ -280,7 +281,7 @@ public static partial class GameScenes
     private static TeamInGroupView GroupRow(GameObject parent, string name)
     {
         var row = Add<TeamInGroupView>(parent, name);
-        Set(row, "_highlight", Hidden(Label(row.gameObject, "highlight", "*")).gameObject);
+        Set(row, "_highlight", Hide(Label(row.gameObject, "highlight", "*")).gameObject);
         return row;
     }
 
@@ -346,7 +347,7 @@ public static partial class GameScenes
         return child;
     }
 
-    private static T Hidden<T>(T component) where T : Component
+    private static T Hide<T>(T component) where T : Component
     {
         component.gameObject.SetActive(false);
         return component;

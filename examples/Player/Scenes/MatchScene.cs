@@ -114,7 +114,7 @@ public static partial class GameScenes
         Set(appearance, "_uniformMaterialName", "Uniform");
 
         // The run-up path lies apart from the pawn (the walker moves the pawn along it).
-        var spline = Add<BezierSpline>(Add<Transform>(parent, name + "SplineParent").gameObject, name + "Spline");
+        var spline = Add<BezierSpline>(Child(parent, name + "SplineParent"), name + "Spline");
         Set(spline, "_points", new[] { Vector3.zero, new Vector3(0f, 0f, 2.2f), new Vector3(0f, 0f, 4.2f) });
         var walker = go.AddComponent<SplineWalker>();
         Set(walker, "_spline", spline);
@@ -129,8 +129,8 @@ public static partial class GameScenes
     private static HeadAppearance Head(GameObject pawn)
     {
         var head = new HeadAppearance();
-        Set(head, "_hairMesheGameObjects", Enumerable.Range(0, 3).Select(i => Add<Transform>(pawn, "Hair" + i).gameObject).ToArray());
-        Set(head, "_beardMeshGameObjects", Enumerable.Range(0, 3).Select(i => Add<Transform>(pawn, "Beard" + i).gameObject).ToArray());
+        Set(head, "_hairMesheGameObjects", Enumerable.Range(0, 3).Select(i => Child(pawn, "Hair" + i)).ToArray());
+        Set(head, "_beardMeshGameObjects", Enumerable.Range(0, 3).Select(i => Child(pawn, "Beard" + i)).ToArray());
         return head;
     }
 
@@ -171,8 +171,7 @@ public static partial class GameScenes
     private static void BuildInMatchView(GameObject scene, UIInputHandler input, MatchController controller, GameObject pause)
     {
         var view = Add<InMatchView>(scene, "InMatchView");
-        var menu = Add<Transform>(view.gameObject, "MenuCanvas").gameObject;
-        menu.SetActive(false);
+        var menu = Child(view.gameObject, "MenuCanvas", false);
         Set(view, "_menuCanvas", menu);
         foreach (var field in new[] { "_userTeamName", "_userGoalsCount", "_aiGoalsCount", "_aiTeamName", "_userShots", "_aiShots" })
             Set(view, field, Label(menu, char.ToUpper(field[1]) + field.Substring(2), ""));
@@ -188,16 +187,14 @@ public static partial class GameScenes
         Set(announcer, "_animator", menu.AddComponent<Animator>());
         foreach (var side in new[] { "home", "guest" })
         {
-            var message = Add<Transform>(menu, char.ToUpper(side[0]) + side.Substring(1) + "TurnMessage").gameObject;
-            message.SetActive(false);
+            var message = Child(menu, char.ToUpper(side[0]) + side.Substring(1) + "TurnMessage", false);
             Set(announcer, $"_{side}TeamMessage", message);
             Set(announcer, $"_{side}TeamIconHolder", Add<Image>(message, "Flag"));
             Set(announcer, $"_{side}TeamPlayerNameHolder", Label(message, "Kicker", ""));
         }
         Set(controller, "_nextTurnAnnouncer", announcer);
 
-        var control = Add<Transform>(view.gameObject, "ControlCanvas").gameObject;
-        control.SetActive(false);
+        var control = Child(view.gameObject, "ControlCanvas", false);
         Set(view, "_controlCanvas", control);
         Set(view, "_diveLeftButton", Tap(control, "DiveLeftButton", "DIVE LEFT", null));
         Set(view, "_diveRightButton", Tap(control, "DiveRightButton", "DIVE RIGHT", null));
@@ -232,10 +229,10 @@ public static partial class GameScenes
         foreach (var field in new[] { "_ratingBarView", "_topPannelRatingBarView" })
         {
             var bar = Add<RatingBarView>(go, field == "_ratingBarView" ? "Rating" : "TopPanelRating");
-            Set(bar, "_ratingValueHolder", Label(bar.gameObject, "Value", ""));
+            Set(bar, "_ratingValueHolder", Label(bar.gameObject, bar.name, ""));
             Set(result, field, bar);
         }
-        Set(result, "_doublePointsButton", Tap(go, "DoublePointsButton", "DOUBLE POINTS (watch an ad)", null));
+        Set(result, "_doublePointsButton", Tap(go, "DoublePointsButton", "x3 POINTS (watch an ad)", null));
         Set(result, "_backToMenuButton", Tap(go, "BackToMenuButton", "MENU", null));
         return result;
     }
@@ -276,17 +273,12 @@ public static partial class GameScenes
     }
 
     /// <summary>A new T on an object that starts hidden.</summary>
-    private static T Hidden<T>(GameObject parent, string name) where T : Component
-    {
-        var component = Add<T>(parent, name);
-        component.gameObject.SetActive(false);
-        return component;
-    }
+    private static T Hidden<T>(GameObject parent, string name) where T : Component => Hide(Add<T>(parent, name));
 
     /// <summary>A hidden window, with a message when given.</summary>
     private static GameObject Window(GameObject parent, string name, string message)
     {
-        var window = Hidden<Transform>(parent, name).gameObject;
+        var window = Child(parent, name, false);
         if (message != null)
             Label(window, "Message", message);
         return window;

@@ -153,11 +153,12 @@ namespace Assets.Content.Scripts.UI
         }
 
         /// <summary>
-        /// The overlay opens once for a data round; it closes itself on End.
+        /// The overlay opens once for a data round; it closes itself on End. Not while the UI is
+        /// hidden (a match or the tutorial sending its results).
         /// </summary>
         private void OnUpdateServerData(ServerDataUpdateStatus status)
         {
-            if (status != ServerDataUpdateStatus.End)
+            if (status != ServerDataUpdateStatus.End && gameObject.activeInHierarchy)
             {
                 ShowScreenOnTopWithoutAddingToPool(ScreenType.QuickLoadingScreen);
             }

@@ -100,6 +100,8 @@ namespace Assets.Content.Scripts.UI.PlayerInfo
             _energybar.fillAmount = value;
             _currentEnergyAmountHolder.text = ApplicationController.Instance.EnergyController.EnergyAmount.ToString();
             _maximumEnergyAmountHolder.text = ApplicationController.Instance.EnergyController.MaxEnergyAmount.ToString();
+            // Each change (a point restored, a match paid) counts down to the next point again.
+            _timer.StartTimer((int) ApplicationController.Instance.EnergyController.RestoringTime);
 
             UpdateBarInstance(value);
         }

@@ -959,7 +959,6 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         {
             GameLogger.WriteLog("Preparing Kicker turn");
 
-            AllowStrike();
             DecrementUserShotsLeftCount();
             SetAIGoalkeeperTexture(0);
             SetAIWallTexture(0);
@@ -990,6 +989,9 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             {
                 yield return null;
             }
+
+            // Allowed only now: a swipe during the fly-over would kick before the turn's timer starts.
+            AllowStrike();
 
             if (_preMatchBehavior.IsActive)
             {
@@ -1538,7 +1540,7 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             // instead of the total.
             _afterMatchPoints = _afterMatchPoints - temporaryPoints;
 
-            SendData();
+            SendRatingPoints();
         }
 
         /// <summary>
@@ -1587,6 +1589,7 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         private void ResetData()
         {
             _turnsCount = -1;
+            _maxTurnsCount = TurnsPerMatch - 1;
             UserScore = 0;
             OpponentScore = 0;
             _useWall = false;
