@@ -244,10 +244,12 @@ public class Cup : ICompetition
 
     /// <summary>
     /// Back in the menu after a cup match (or after leaving it): the cup screens or the cup's end.
+    /// A match left unfinished is not counted, nor is a later match taken for it.
     /// </summary>
     private void OnMenuSceneLoaded()
     {
         UserMatchInProgress = false;
+        _awaitingMatchResult = false;
         var afterMatchEvent = _afterMatchEvent;
         _afterMatchEvent = null;
         afterMatchEvent?.Invoke();

@@ -153,10 +153,14 @@ public class GameManager : MonoBehaviour
         ApplicationController.Instance.UiController.SimulateShowScreen(ScreenType.Start);
 
         // Saved progress is resumed only for the tournament recorded as current in player
-        // statistics; otherwise the Start screen stays shown.
+        // statistics; otherwise a team is chosen for a new cup.
         if (CupGameSavesExist && _currentCupTournament == PlayerStatisticsHandler.GetCurrentCupTournament())
         {
             ContinueCup();
+        }
+        else
+        {
+            GoToTeamSelection();
         }
     }
 

@@ -154,7 +154,7 @@ public class MatchTests
     /// the match ends; returns the screen and the kicks taken. The user swipes and the bot shoots
     /// as in play, but the test, not the goal plugin, decides each shot. Tutorials are closed.
     /// </summary>
-    private static (string Screen, int Kicks) Play(PlayerSession session, string kicks)
+    internal static (string Screen, int Kicks) Play(PlayerSession session, string kicks)
     {
         GoalDetermine.share.enabled = false;
         string screen = session.Screen();

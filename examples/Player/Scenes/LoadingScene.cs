@@ -95,6 +95,7 @@ public static partial class GameScenes
         var noAds = Add<NoAdButton>(options.gameObject, "NoAdButton");
         noAds.item = ShopItem(noAds.gameObject, Store.NoAdsProductId);
         Set(options, "_noAdButton", noAds);
+        Set(options, "_startNewGameButton", Tap(options.gameObject, "startNewGameButton", "NEW GAME", options.OnStartNewGameButtonClicked));
 
         var teams = Screen<TeamSelection>(ScreenType.TeamSelection);
         var toggles = Enum.GetNames(typeof(PvPTeamTournamentCode)).Select(code => TournamentToggle(teams.gameObject, code)).ToList();
@@ -145,12 +146,23 @@ public static partial class GameScenes
         Set(pvp, "_pawnAnimatorControllerManager", PlayerModel(pvp.gameObject));
         var cupSelection = Screen<CupSelectionScreen>(ScreenType.CupSelection);
         Set(cupSelection, "_unlockWindow", Child(cupSelection.gameObject, "unlockWindow", false));
+        foreach (var result in new[] { "gold", "silver", "none" })
+            Set(cupSelection, $"_{result}ResultIcon", Resources.Load<Sprite>("CupResultIcons/" + result));
+        // A tournament's button picks it, then the cup goes on: its saved cup continues, else a team is chosen.
+        Set(cupSelection, "_resultIconHolders", new[] { "CHAMPIONS LEAGUE", "EUROPA LEAGUE", "COPA LIBERTADORES" }.Select((caption, n) =>
+        {
+            var button = Tap(cupSelection.gameObject, "Tournament" + n, caption, () => UIInputHandler.Instance.OnCupTournamentSelectButtonClicked(n));
+            button.onClick.AddListener(() => GameManager.Instance.StartCup());
+            return Add<Image>(button.gameObject, "resultIcon");
+        }).ToArray());
+        Tap(cupSelection.gameObject, "BackButton", "BACK", cupSelection.Close);
 
         var groupStage = Screen<GroupStageScreen>(ScreenType.GroupStage);
         var group = Add<GroupView>(groupStage.gameObject, "GroupView");
         Set(group, "_teamsInGroup", Enumerable.Range(1, 4).Select(i => GroupRow(group.gameObject, "Team" + i)).ToArray());
         Set(groupStage, "_groupView", group);
         Set(groupStage, "_groupStageMask", Child(groupStage.gameObject, "groupStageMask", false));
+        Set(groupStage, "_startPlayOffButton", Tap(groupStage.gameObject, "startPlayOffButton", "PLAY", null));
         Set(groupStage, "_matchesContentHolder", Child(groupStage.gameObject, "Matches").transform);
         Set(groupStage, "_matchViewTemplate", matchView);
         Set(groupStage, "_currentMatchView", MatchRow(groupStage.gameObject, "CurrentMatch"));
@@ -161,13 +173,21 @@ public static partial class GameScenes
             Set(bracket, field, Enumerable.Range(1, count).Select(i => Hide(MatchRow(bracket.gameObject, field.TrimStart('_') + i))).ToArray());
         Set(playOff, "_playOffView", bracket);
         Set(playOff, "_stageIndicators", Enumerable.Range(1, 7).Select(i => Child(playOff.gameObject, "stage" + i, false)).ToArray());
+        Tap(playOff.gameObject, "PlayButton", "PLAY", () => GameManager.Instance.StartMatch());
+        Tap(playOff.gameObject, "BackButton", "BACK", playOff.OnBackButtonClicked);
 
-        Screen<VictoryScreen>(ScreenType.Victory);
+        var victory = Screen<VictoryScreen>(ScreenType.Victory);
+        Tap(victory.gameObject, "StartNewLeageButton", "OK", victory.OnStartNewLeageButtonClicked);
         var defeat = Screen<DefeatScreen>(ScreenType.Defeat);
         Set(defeat, "_pawnAnimatorControllerManager", PlayerModel(defeat.gameObject));
-        Screen<SecondPlaceScreen>(ScreenType.SecondPlace);
+        Tap(defeat.gameObject, "StartNewLeageButton", "OK", defeat.OnStartNewLeageButtonClicked);
+        var secondPlace = Screen<SecondPlaceScreen>(ScreenType.SecondPlace);
+        Set(secondPlace, "_teamPlaceNameHolder", Label(secondPlace.gameObject, "teamPlaceNameHolder", "SECOND PLACE"));
+        Tap(secondPlace.gameObject, "CloseButton", "OK", secondPlace.Close);
         var warning = Screen<NewLeageWarningScreen>(ScreenType.NewGameWarningScreen);
         Set(warning, "_currentMatchView", MatchRow(warning.gameObject, "CurrentMatch"));
+        Tap(warning.gameObject, "StartNewLeageButton", "START A NEW GAME", warning.OnStartNewLeageButtonClicked);
+        Tap(warning.gameObject, "CloseButton", "BACK", warning.Close);
         Screen<QuickLoadingScreen>(ScreenType.QuickLoadingScreen);
         Screen<CriticalUpdateScreen>(ScreenType.CriticalUpdateScreen);
         Screen<NeedUpdateScreen>(ScreenType.NeedUpdateScreen);

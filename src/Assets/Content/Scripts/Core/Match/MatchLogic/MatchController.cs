@@ -398,6 +398,9 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             PvPEventsHolder.Instance.OnShotFinished += ConcludeShotResult;
             PvPEventsHolder.Instance.OnPlayerDisconnected += OnPlayerDisconnected;
             PvPEventsHolder.Instance.OnConnectionLost += OnConnectionLost;
+            PvPEventsHolder.Instance.OnShotStarted += StrikeController.Instance.RunOpponentStrike;
+            PvPEventsHolder.Instance.OnGoalkeeperMoveStarted += MoveGoalkeeper;
+            PvPEventsHolder.Instance.OnGoalkeeperPlaced += PlaceGoalkeeper;
 
             if (_playingWithBot)
             {
@@ -416,6 +419,9 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             PvPEventsHolder.Instance.OnShotFinished -= ConcludeShotResult;
             PvPEventsHolder.Instance.OnPlayerDisconnected -= OnPlayerDisconnected;
             PvPEventsHolder.Instance.OnConnectionLost -= OnConnectionLost;
+            PvPEventsHolder.Instance.OnShotStarted -= StrikeController.Instance.RunOpponentStrike;
+            PvPEventsHolder.Instance.OnGoalkeeperMoveStarted -= MoveGoalkeeper;
+            PvPEventsHolder.Instance.OnGoalkeeperPlaced -= PlaceGoalkeeper;
 
             if (_playingWithBot) 
             {
@@ -884,8 +890,9 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             SetIdleWallState();
 
             // Past the regular turns with a winner, only the side whose turn it is ends the match.
-            // This way the match ends once, not once per client.
-            if (_turnsCount > _maxTurnsCount && _userScore != _opponentScore)
+            // This way the match ends once, not once per client. Online only the master, which kicks
+            // first in a round: the other side's turn comes when its round is still open.
+            if (_turnsCount > _maxTurnsCount && _userScore != _opponentScore && PhotonNetwork.isMasterClient)
             {
                 if (_isMyTurn)
                 {
@@ -1141,6 +1148,20 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         }
 
         /// <summary>
+        /// The opponent keeping goal dived (Event_GoalkeeperMoveStarted): the keeper here dives the
+        /// same way, so this side decides the shot with it.
+        /// </summary>
+        private void MoveGoalkeeper(GoalkeeperMoveDirection direction)
+        {
+            EventsHolder.Instance.InvokeGoalkeeperInput((PawnMoveDirection)direction);
+        }
+
+        private void PlaceGoalkeeper(Vector3 position)
+        {
+            GoalKeeper.Share.transform.position = position;
+        }
+
+        /// <summary>
         /// For a bot match, the bot shot is scheduled before the goalkeeper view is set up.
         /// </summary>
         private void PrepareGoalkeeperTurn()
@@ -1174,6 +1195,8 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
             ActivateControls();
             SetReadyWallState();
             GoalKeeper.Share.Reset();
+            // Online, no NextTurnCoroutine runs for this turn to reset the last turn's dive.
+            GoalKeeperHorizontalFly.share.reset();
 
             yield return null;
         }
@@ -1292,6 +1315,10 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         {
             yield return new WaitForSeconds(_afterShotDelay);
 
+            // Sent before an early end too, so the opponent counts the deciding shot (nothing is
+            // sent to a bot).
+            SendShotResultToOpponent(isGoal);
+
             if (!StillCanWin())
             {
                 DeactivateMatch();
@@ -1307,7 +1334,6 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
                 yield break;
             }
 
-            SendShotResultToOpponent(isGoal);
             SendNextTurnToOpponent();
         }
 

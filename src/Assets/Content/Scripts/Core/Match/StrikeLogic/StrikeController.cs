@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using Assets.Content.Scripts.Core.Pawn;
+using Assets.Content.Scripts.Core.PvP;
+using Assets.Content.Scripts.Core.PvP.Common;
 using UnityEngine;
 
 namespace Assets.Content.Scripts.Core.Match.StrikeLogic
@@ -173,7 +176,33 @@ namespace Assets.Content.Scripts.Core.Match.StrikeLogic
                 localStrike.Force, localStrike.SpinForce, localStrike.SpinAngle);
         }
 
+        /// <summary>
+        /// The opponent's strike as its side sent it (Event_ShotStarted): the same impulse from the
+        /// same spot.
+        /// </summary>
+        public void RunOpponentStrike(Vector3 position, Vector3 impulse, float spinForce, Quaternion spinAngle)
+        {
+            _ball.ThisTransform.position = position;
+            Kick(new StrikeData(impulse, new Vector2(impulse.magnitude, 0f), spinForce, spinAngle));
+        }
+
+        /// <summary>
+        /// In an online match the opponent's side gets the strike too (nothing is sent outside a
+        /// room): the ball's spot, the whole impulse, the spin force and its angle.
+        /// </summary>
         private void Strike(StrikeData strikeData)
+        {
+            PvPNetworkClient.SendEvent(PvPNetworkEventCode.Event_ShotStarted, new Dictionary<byte, object>
+            {
+                { 0, _ball.ThisTransform.position },
+                { 1, strikeData.StrikeDirection.normalized * strikeData.Force.x + Vector3.up * strikeData.Force.y },
+                { 2, strikeData.SpinForce },
+                { 3, strikeData.SpinAngle }
+            });
+            Kick(strikeData);
+        }
+
+        private void Kick(StrikeData strikeData)
         {
             _ball.ThisRigidbody.isKinematic = false;
             _ball.Strike(strikeData);

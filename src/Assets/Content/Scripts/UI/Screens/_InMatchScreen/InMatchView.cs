@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using Assets.Content.Scripts.Core.Match.MatchLogic;
 using Assets.Content.Scripts.Core.Pawn;
+using Assets.Content.Scripts.Core.PvP;
+using Assets.Content.Scripts.Core.PvP.Common;
 using Assets.Content.Scripts.System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,8 +67,19 @@ namespace Assets.Content.Scripts.UI.Screens._InMatchScreen
 
         private void Awake()
         {
-            _diveLeftButton.onClick.AddListener(() => EventsHolder.Instance.InvokeGoalkeeperInput(PawnMoveDirection.Left));
-            _diveRightButton.onClick.AddListener(() => EventsHolder.Instance.InvokeGoalkeeperInput(PawnMoveDirection.Right));
+            _diveLeftButton.onClick.AddListener(() => Dive(PawnMoveDirection.Left));
+            _diveRightButton.onClick.AddListener(() => Dive(PawnMoveDirection.Right));
+        }
+
+        /// <summary>
+        /// In an online match the kicker's side, which decides the shot, gets the dive and where it
+        /// put the keeper (nothing is sent outside a room).
+        /// </summary>
+        private static void Dive(PawnMoveDirection direction)
+        {
+            PvPNetworkClient.SendEvent(PvPNetworkEventCode.Event_GoalkeeperMoveStarted, new Dictionary<byte, object> { { 0, (int)direction } });
+            EventsHolder.Instance.InvokeGoalkeeperInput(direction);
+            PvPNetworkClient.SendEvent(PvPNetworkEventCode.Event_GoalkeeperPlaced, new Dictionary<byte, object> { { 0, GoalKeeper.Share.transform.position } });
         }
 
         public void ResetMatchStatistics()

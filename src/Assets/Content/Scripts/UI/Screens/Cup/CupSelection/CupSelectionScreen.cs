@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace Assets.Content.Scripts.UI.Screens.Cup.CupSelection
 {
     /// <summary>
-    /// The result icon sprites are serialized, but this class never reads them.
+    /// The tournaments, each with the icon of its saved result.
     /// </summary>
     public class CupSelectionScreen : MonoBehaviour, IScreen
     {
@@ -17,6 +17,11 @@ namespace Assets.Content.Scripts.UI.Screens.Cup.CupSelection
         private Sprite _silverResultIcon;
         [SerializeField]
         private Sprite _noneResultIcon;
+        /// <summary>
+        /// One per tournament, in the order of the Tournament values.
+        /// </summary>
+        [SerializeField]
+        private Image[] _resultIconHolders;
 
         [Header("UnlockWindow"), SerializeField]
         private GameObject _unlockWindow;
@@ -25,7 +30,12 @@ namespace Assets.Content.Scripts.UI.Screens.Cup.CupSelection
 
         public void Initialize()
         {
-
+            for (int i = 0; i < _resultIconHolders.Length; i++)
+            {
+                var result = TournamentsStorage.GetCupFeatures((Tournament)i).Result;
+                _resultIconHolders[i].sprite = result == global::TournamentResult.Gold ? _goldResultIcon
+                    : result == global::TournamentResult.Silver ? _silverResultIcon : _noneResultIcon;
+            }
         }
 
         public void Close()

@@ -68,10 +68,10 @@ namespace Assets.Content.Scripts.UI.Screens.Cup.PlayOff
                 return;
             }
 
-            // CurrentPlayOffStage 0 gives "1 / 8", 1 gives "1 / 4", 2 gives "1 / 2"; Mathf.Pow
-            // returns a float, so the text relies on whole powers of two formatting without
-            // decimals.
-            _playOffView.SetCurrentStageInfo($"PLAY OFF 1 / {Mathf.Pow(2, (3 - _cup.CurrentPlayOffStage))}");
+            // With four stages 0 gives "1 / 8", 1 gives "1 / 4", 2 gives "1 / 2"; with three, 0 gives
+            // "1 / 4". Mathf.Pow returns a float, so the text relies on whole powers of two
+            // formatting without decimals.
+            _playOffView.SetCurrentStageInfo($"PLAY OFF 1 / {Mathf.Pow(2, (_cup.PlayOffStages.Length - 1 - _cup.CurrentPlayOffStage))}");
         }
 
         private void ResetPlayOffStageViews()
