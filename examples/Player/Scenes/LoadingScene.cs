@@ -244,26 +244,32 @@ public static partial class GameScenes
         Set(rating, "_ratingHighlightColors", podium);
     }
 
-    /// <summary>The online cup screen: its Animator, the alert window and the two stage panels.</summary>
+    /// <summary>
+    /// The online cup screen: its Animator, the alert window with its OK button, the two stage
+    /// panels (FIGHT finds an opponent), the home button and the next button of a won cup.
+    /// </summary>
     private static void BuildPvPCup(PVPCupScreen cup)
     {
         var go = cup.gameObject;
         go.AddComponent<Animator>();
         var alert = Child(go, "alertWindow");
-        foreach (var field in new[] { "alertInfoHeader", "alertInfoText", "alertButtonText" })
+        foreach (var field in new[] { "alertInfoHeader", "alertInfoText" })
             Set(cup, field, Add<Text>(alert, field));
+        Set(cup, "alertButtonText", Tap(alert, "alertButton", "", cup.onOKButtonClicked).GetComponentInChildren<Text>(true));
         Set(cup, "alertWindow", alert);
+        Tap(go, "homeButton", "HOME", cup.OnHomeButtonClicked);
+        Set(cup, "nextButton", Tap(go, "nextButton", "NEXT", cup.onNextButtonClicked).gameObject);
         var main = Child(go, "mainPannelObject");
         Set(cup, "mainPannelObject", main);
-        Set(cup, "mainPannel", CupPanel(main, "mainPannel"));
-        Set(cup, "nextPannel", CupPanel(go, "nextPannel"));
+        Set(cup, "mainPannel", CupPanel(main, "mainPannel", cup));
+        Set(cup, "nextPannel", CupPanel(go, "nextPannel", cup));
         var fake = Child(go, "FakePannel");
         Set(cup, "FakePannel", fake);
         Set(cup, "fakeStageLable", Add<Text>(fake, "fakeStageLable"));
     }
 
     /// <summary>A stage panel of the online cup: each state's part under its own object.</summary>
-    private static PannelInPVPCupView CupPanel(GameObject parent, string name)
+    private static PannelInPVPCupView CupPanel(GameObject parent, string name, PVPCupScreen cup)
     {
         var panel = Add<PannelInPVPCupView>(parent, name);
         var home = Child(panel.gameObject, "homeTeamPannel");
@@ -272,7 +278,7 @@ public static partial class GameScenes
         Set(panel, "guestTeamPannel", away);
         panel.homeTeam = Add<TeamInCupView>(home, "homeTeam");
         panel.guestTeam = Add<TeamInCupView>(away, "guestTeam");
-        Set(panel, "startingPannel", Hide(Label(panel.gameObject, "startingPannel", "FIGHT")).gameObject);
+        Set(panel, "startingPannel", Hide(Tap(panel.gameObject, "startingPannel", "FIGHT", cup.findOpponent)).gameObject);
         Set(panel, "searchPannel", Hide(Label(panel.gameObject, "searchPannel", "SEARCHING")).gameObject);
         Set(panel, "winLable", Hide(Label(panel.gameObject, "winLable", "WIN")).gameObject);
         return panel;

@@ -1,6 +1,7 @@
 // Stands in for the Photon network service (PUN classic's PhotonNetwork): instead of Photon's
 // cloud, rooms and events go through the game server stand-in's rooms routes (PhotonRelay).
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
 
@@ -22,6 +23,12 @@ public static class PhotonNetwork
     /// The event the master client raises in LoadLevel so the others load the same scene.
     /// </summary>
     private const byte LoadLevelEventCode = 255;
+
+    /// <summary>
+    /// Received events not yet raised: as Photon pauses its message queue while a synced level
+    /// loads, those after a LoadLevel wait for the next poll answer, when the new scene runs.
+    /// </summary>
+    private static readonly Queue<JObject> HeldEvents = new Queue<JObject>();
 
     private static string _gameVersion;
     private static string _actorId;
@@ -105,6 +112,7 @@ public static class PhotonNetwork
             return false;
         }
         PhotonRelay.Send("rooms/leave", new JObject { ["player"] = _actorId }, null);
+        HeldEvents.Clear();
         _actorId = null;
         room = null;
         return true;
@@ -155,11 +163,16 @@ public static class PhotonNetwork
         Apply(reply);
         foreach (JObject raised in reply["events"])
         {
+            HeldEvents.Enqueue(raised);
+        }
+        while (HeldEvents.Count > 0)
+        {
             // A handler may have left the room; the rest of its events are dropped.
             if (actorId != _actorId)
             {
                 return;
             }
+            JObject raised = HeldEvents.Dequeue();
             byte code = (byte)raised["code"];
             object content = PhotonRelay.Decode(raised["content"]);
             if (code != LoadLevelEventCode)
@@ -169,6 +182,7 @@ public static class PhotonNetwork
             else if (automaticallySyncScene)
             {
                 SceneManager.LoadScene((string)content);
+                return;
             }
         }
     }
@@ -181,6 +195,7 @@ public static class PhotonNetwork
 
     private static void ConnectionLost()
     {
+        HeldEvents.Clear();
         _actorId = null;
         room = null;
         connected = false;

@@ -59,15 +59,13 @@ namespace Assets.Content.Scripts.Core.PvP.OnlineCup
                 return;
             }
             // The last index is PvPMatchesCount - 1, which is 3 for four matches. A win there
-            // finishes the cup. Any earlier win only advances the index.
+            // finishes the cup. Every win advances the index, the final's past the last match,
+            // where the cup screen shows the champion.
             if(PvPCupParameters.CurrentPvPMatchIndex == (PvPCupParameters.PvPMatchesCount-1))
             {
                 ProceedVictory();
             }
-            else
-            {
-                PvPCupParameters.CurrentPvPMatchIndex++;
-            }
+            PvPCupParameters.CurrentPvPMatchIndex++;
             SavePvPCupParameters();
         }
 
@@ -95,7 +93,17 @@ namespace Assets.Content.Scripts.Core.PvP.OnlineCup
             GameLogger.WriteLog("NEW CUP HAVE BEEN STARTED!");
         }
 
-        private void ContinuePvPCup() => LoadPvPCupParameters();
+        /// <summary>
+        /// A cup saved past its last match was won and still waits for its level rise.
+        /// </summary>
+        private void ContinuePvPCup()
+        {
+            LoadPvPCupParameters();
+            if (PvPCupParameters.CurrentPvPMatchIndex == PvPMatchesCount)
+            {
+                PvPCupStatus = PvPCupStatusCode.Won;
+            }
+        }
 
         private void ProceedDefeat()
         {
