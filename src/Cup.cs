@@ -16,7 +16,10 @@ using UnityEngine;
 public class Cup : ICompetition
 {
     private const string CupMarkerSaveKey = "CUP_MARKER";
-    private const int AdvancingTeamsCount = 2;
+    /// <summary>
+    /// The first two of every group reach the play-off.
+    /// </summary>
+    public const int AdvancingTeamsCount = 2;
     private const int ShotsPerMatch = 5;
 
     private static Cup _instance;

@@ -21,10 +21,6 @@ public class RestoreButton : MonoBehaviour
 
     private void Restore()
     {
-        if (!UnityIAP.Instance)
-        {
-            return;
-        }
         UnityIAP.Instance.Restore(productIds =>
         {
             foreach (var productId in productIds)

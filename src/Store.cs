@@ -18,10 +18,6 @@ public class Store
     public void BuyShopItem(int index)
     {
         var productId = ProductIds[index];
-        if (!UnityIAP.Instance)
-        {
-            return;
-        }
         UnityIAP.Instance.Buy(productId, paid =>
         {
             if (paid)

@@ -10,10 +10,6 @@ public class TournamentsStorage
 {
     private const string ResultSaveKey = "TOURNAMENT_RESULT_";
     private const int TeamsInGroupCount = 4;
-    /// <summary>
-    /// The first two of every group reach the play-off.
-    /// </summary>
-    private const int AdvancingTeamsCount = 2;
     private static readonly int[] Rewards = { 300, 200, 100 };
 
     private static TournamentsStorage _instance;
@@ -59,7 +55,7 @@ public class TournamentsStorage
     private static CupFeatures CreateCupFeatures(Tournament tournament, int[] teamIds)
     {
         int stagesCount = 0;
-        for (int teams = teamIds.Length / TeamsInGroupCount * AdvancingTeamsCount; teams > 1; teams /= 2)
+        for (int teams = teamIds.Length / TeamsInGroupCount * Cup.AdvancingTeamsCount; teams > 1; teams /= 2)
         {
             stagesCount++;
         }

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: starts Server and runs until killed.
-// dotnet run --project stubs/GameServer -- [--port <n>] [--season-ended] [--data <file>]
+// dotnet run --project stubs/GameServer -- [--port <n>] [--season-ended]
 using System;
 using System.IO;
 using System.Threading;
@@ -18,7 +18,6 @@ for (var i = 0; i < args.Length; i++)
     {
         case "--port": port = int.Parse(args[++i]); break;
         case "--season-ended": seasonEnded = true; break;
-        case "--data": dataFile = args[++i]; break;
     }
 }
 

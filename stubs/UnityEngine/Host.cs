@@ -19,7 +19,7 @@ namespace UnityEngine
         private static readonly Stopwatch Clock = new Stopwatch();
 
         /// <summary>Unscaled game time of one frame.</summary>
-        public static float FrameDelta { get; set; } = 1f / 30f;
+        private const float FrameDelta = 1f / 30f;
 
         /// <summary>When true, Frame() sleeps so game time does not run ahead of the wall clock.</summary>
         public static bool RealTime { get; set; }
@@ -67,7 +67,7 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: web requests finish, a pending scene load, Start, fixed steps (scripts then
-        /// physics), Update, invokes, coroutines, LateUpdate, end-of-frame coroutines, destroys.
+        /// physics), Update, invokes, coroutines, LateUpdate, destroys.
         /// </summary>
         public static void Frame()
         {
@@ -96,7 +96,6 @@ namespace UnityEngine
             Engine.RunInvokes();
             Engine.ResumeCoroutines(Engine.Phase.Update);
             Engine.Broadcast(m => m.LateUpdate);
-            Engine.ResumeCoroutines(Engine.Phase.End);
             Engine.EndFrame();
         }
 
@@ -136,17 +135,14 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> PendingStarts = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> Invokes = new List<Invocation>();
-        internal static readonly List<(Object obj, double time)> PendingDestroys = new List<(Object, double)>();
+        internal static readonly List<Object> PendingDestroys = new List<Object>();
         internal static double ScaledTime, UnscaledTime, FixedAccumulator;
         internal static int FixedSteps;
-        internal static Phase CurrentPhase;
 
         internal enum Phase
         {
-            Other,
             Fixed,
-            Update,
-            End
+            Update
         }
 
         #region Hierarchy and messages
@@ -230,13 +226,11 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message on every started, active and enabled behaviour that defines it.</summary>
-        internal static void Broadcast(Func<Messages, MethodInfo> message, Phase phase = Phase.Update)
+        internal static void Broadcast(Func<Messages, MethodInfo> message)
         {
-            CurrentPhase = phase;
             foreach (var b in Behaviours.ToList())
                 if (b._started && message(b._messages) != null && b.isActiveAndEnabled)
                     Call(b, message(b._messages));
-            CurrentPhase = Phase.Other;
         }
 
         #endregion
@@ -372,9 +366,9 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            var due = PendingDestroys.Where(p => p.time <= ScaledTime + Epsilon).ToList();
-            PendingDestroys.RemoveAll(p => p.time <= ScaledTime + Epsilon);
-            foreach (var (obj, _) in due)
+            var due = PendingDestroys.ToList();
+            PendingDestroys.Clear();
+            foreach (var obj in due)
                 DestroyNow(obj);
             Behaviours.RemoveAll(b => b._destroyed);
             Coroutines.RemoveAll(c => c._done);
@@ -388,7 +382,7 @@ namespace UnityEngine
         {
             FixedSteps++;
             Time._inFixed = true;
-            Broadcast(m => m.FixedUpdate, Phase.Fixed);
+            Broadcast(m => m.FixedUpdate);
             Physics.Simulate(Time.fixedDeltaTime);
             ResumeCoroutines(Phase.Fixed);
             Time._inFixed = false;
@@ -398,15 +392,13 @@ namespace UnityEngine
         {
             internal readonly MonoBehaviour Owner;
             internal readonly MethodInfo Method;
-            internal readonly float Rate;
-            internal double Due;
+            internal readonly double Due;
 
-            internal Invocation(MonoBehaviour owner, MethodInfo method, double due, float rate)
+            internal Invocation(MonoBehaviour owner, MethodInfo method, double due)
             {
                 Owner = owner;
                 Method = method;
                 Due = due;
-                Rate = rate;
             }
         }
 
@@ -414,12 +406,8 @@ namespace UnityEngine
         {
             foreach (var invocation in Invokes.Where(i => i.Due <= ScaledTime + Epsilon).OrderBy(i => i.Due).ToList())
             {
-                if (!Invokes.Contains(invocation))
+                if (!Invokes.Remove(invocation))
                     continue;
-                if (invocation.Rate > 0)
-                    invocation.Due += invocation.Rate;
-                else
-                    Invokes.Remove(invocation);
                 Call(invocation.Owner, invocation.Method);
             }
         }
@@ -461,7 +449,6 @@ namespace UnityEngine
                 c._wait = top.Current;
                 c._frame = Time.frameCount;
                 c._fixedStep = FixedSteps;
-                c._phase = CurrentPhase;
                 if (c._wait is WaitForSeconds wait)
                     c._until = ScaledTime + wait.m_Seconds;
                 return;
@@ -470,23 +457,15 @@ namespace UnityEngine
 
         internal static void ResumeCoroutines(Phase phase)
         {
-            var previous = CurrentPhase;
-            CurrentPhase = phase;
             foreach (var c in Coroutines.ToList())
                 if (!c._done && Ready(c, phase))
                     Step(c);
-            CurrentPhase = previous;
         }
 
         private static bool Ready(Coroutine c, Phase phase)
         {
-            switch (c._wait)
-            {
-                case WaitForFixedUpdate _:
-                    return phase == Phase.Fixed && c._fixedStep < FixedSteps;
-                case WaitForEndOfFrame _:
-                    return phase == Phase.End && (c._frame < Time.frameCount || c._phase != Phase.End);
-            }
+            if (c._wait is WaitForFixedUpdate)
+                return phase == Phase.Fixed && c._fixedStep < FixedSteps;
             if (phase != Phase.Update)
                 return false;
             switch (c._wait)
@@ -507,12 +486,8 @@ namespace UnityEngine
 
     #region Coroutines and yields
 
-    public partial class YieldInstruction
-    {
-    }
-
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
-    public sealed partial class Coroutine : YieldInstruction
+    public sealed partial class Coroutine
     {
         internal readonly MonoBehaviour _owner;
         internal readonly IEnumerator _root;
@@ -520,7 +495,6 @@ namespace UnityEngine
         internal object _wait;
         internal double _until;
         internal int _frame, _fixedStep;
-        internal Engine.Phase _phase;
         internal bool _done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -532,17 +506,13 @@ namespace UnityEngine
     }
 
     /// <summary>Waits in scaled time.</summary>
-    public sealed partial class WaitForSeconds : YieldInstruction
+    public sealed partial class WaitForSeconds
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) => m_Seconds = seconds;
     }
 
-    public sealed partial class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed partial class WaitForEndOfFrame : YieldInstruction
+    public sealed partial class WaitForFixedUpdate
     {
     }
 
@@ -580,25 +550,10 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) => _predicate = predicate;
-        public override bool keepWaiting => !_predicate();
-    }
-
-    public sealed partial class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) => _predicate = predicate;
-        public override bool keepWaiting => _predicate();
-    }
-
     /// <summary>A background operation (a scene load, a web request); a coroutine can wait for it.</summary>
-    public partial class AsyncOperation : YieldInstruction
+    public partial class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
     }
 
     #endregion
@@ -610,7 +565,6 @@ namespace UnityEngine
         internal static float _frameDelta;
 
         public static float deltaTime => _inFixed ? fixedDeltaTime : _frameDelta * timeScale;
-        public static float unscaledDeltaTime => _frameDelta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)Engine.ScaledTime;
         public static float unscaledTime => (float)Engine.UnscaledTime;
@@ -619,36 +573,19 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
-    public partial struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
     /// <summary>
-    /// One pointer, fed by EngineHost: mouse button 0 and touch 0. Events between frames show
-    /// in the next frame (Began/Down in the frame after the press, Ended/Up after the release).
+    /// One pointer, fed by EngineHost: mouse button 0. Events between frames show in the next
+    /// frame (Down in the frame after the press, Up after the release).
     /// </summary>
     public static partial class Input
     {
-        private static Vector2 _position, _lastPosition, _delta;
-        private static bool _held, _pressed, _released, _down, _up;
+        private static Vector2 _position;
+        private static bool _pressed, _released, _down, _up;
 
         internal static void Reset()
         {
-            _position = _lastPosition = _delta = Vector2.zero;
-            _held = _pressed = _released = _down = _up = false;
+            _position = Vector2.zero;
+            _pressed = _released = _down = _up = false;
         }
 
         internal static void Pointer(Vector2 position, bool press, bool release)
@@ -656,7 +593,6 @@ namespace UnityEngine
             _position = position;
             _pressed |= press;
             _released |= release;
-            _held = press || (_held && !release);
         }
 
         internal static void BeginFrame()
@@ -664,30 +600,16 @@ namespace UnityEngine
             _down = _pressed;
             _up = _released;
             _pressed = _released = false;
-            _delta = _position - _lastPosition;
-            _lastPosition = _position;
         }
 
         public static Vector3 mousePosition => _position;
         public static bool GetMouseButtonDown(int button) => button == 0 && _down;
-        public static bool GetMouseButton(int button) => button == 0 && _held;
         public static bool GetMouseButtonUp(int button) => button == 0 && _up;
-        public static int touchCount => _held || _up ? 1 : 0;
-
-        public static Touch GetTouch(int index)
-        {
-            if (index >= touchCount)
-                throw new ArgumentException("Index out of bounds.");
-            var phase = _down ? TouchPhase.Began : _up ? TouchPhase.Ended
-                : _delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { position = _position, deltaPosition = _delta, phase = phase };
-        }
     }
 
-    /// <summary>A portrait phone screen.</summary>
+    /// <summary>A portrait phone screen (1080 x 1920).</summary>
     public static partial class Screen
     {
-        public static int width => 1080;
         public static int height => 1920;
     }
 
@@ -696,18 +618,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Engine.Print("log", message);
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Engine.Print("warning", message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Engine.Print("error", message);
-        public static void LogError(object message, Object context) => LogError(message);
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f)
-        {
-        }
     }
 }

@@ -9,14 +9,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public partial class UploadHandler : IDisposable
+    public partial class UploadHandler
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; }
-
-        public void Dispose()
-        {
-        }
     }
 
     public partial class UploadHandlerRaw : UploadHandler
@@ -24,14 +19,10 @@ namespace UnityEngine.Networking
         public UploadHandlerRaw(byte[] data) => this.data = data;
     }
 
-    public partial class DownloadHandler : IDisposable
+    public partial class DownloadHandler
     {
         public byte[] data { get; internal set; }
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
-
-        public void Dispose()
-        {
-        }
     }
 
     public partial class DownloadHandlerBuffer : DownloadHandler
@@ -40,7 +31,6 @@ namespace UnityEngine.Networking
 
     public partial class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     /// <summary>
@@ -51,11 +41,9 @@ namespace UnityEngine.Networking
     {
         public enum Result
         {
-            InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
@@ -64,27 +52,16 @@ namespace UnityEngine.Networking
         private Task<(long code, byte[] body, Result result, string error)> _task;
         private UnityWebRequestAsyncOperation _operation;
 
-        public UnityWebRequest() : this(null, "GET")
-        {
-        }
-
-        public UnityWebRequest(string url) : this(url, "GET")
-        {
-        }
-
         public UnityWebRequest(string url, string method)
         {
             this.url = url;
             this.method = method;
         }
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
-
         public string url { get; set; }
         public string method { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
-        public bool isDone { get; private set; }
         public Result result { get; private set; }
         public string error { get; private set; }
         public long responseCode { get; private set; }
@@ -99,7 +76,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            _operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            _operation = new UnityWebRequestAsyncOperation();
             _task = Send();
             InFlight.Add(this);
             return _operation;
@@ -113,7 +90,7 @@ namespace UnityEngine.Networking
                 if (uploadHandler?.data != null)
                 {
                     message.Content = new ByteArrayContent(uploadHandler.data);
-                    message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType ?? "application/octet-stream");
+                    message.Content.Headers.TryAddWithoutValidation("Content-Type", "application/octet-stream");
                 }
                 foreach (var header in _headers)
                     if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value) && message.Content != null)
@@ -153,42 +130,31 @@ namespace UnityEngine.Networking
                 request.error = error;
                 if (request.downloadHandler != null)
                     request.downloadHandler.data = body ?? new byte[0];
-                request.isDone = request._operation.isDone = true;
-                request._operation.progress = 1f;
+                request._operation.isDone = true;
             }
             InFlight.Clear();
         }
 
         public void Dispose()
         {
-            uploadHandler?.Dispose();
-            downloadHandler?.Dispose();
         }
     }
 }
 
 namespace UnityEngine
 {
-    /// <summary>The old download class; only reads local files, at once.</summary>
+    /// <summary>The old download class; only reads local files, at once (no bytes when the file is missing).</summary>
     [Obsolete("Use UnityWebRequest, a fully featured replacement which is more efficient and has additional features")]
-    public partial class WWW : IDisposable
+    public partial class WWW
     {
         public WWW(string url)
         {
             var path = url.StartsWith("file://") ? url.Substring(7) : url;
             if (File.Exists(path))
                 bytes = File.ReadAllBytes(path);
-            else
-                error = "Couldn't open file " + path;
         }
 
         public bool isDone => true;
         public byte[] bytes { get; } = new byte[0];
-        public string text => Encoding.UTF8.GetString(bytes);
-        public string error { get; }
-
-        public void Dispose()
-        {
-        }
     }
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => _id;
-
         internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o._destroyed;
 
         public static implicit operator bool(Object o) => Alive(o);
@@ -47,38 +45,15 @@ namespace UnityEngine
 
         #region Instantiate
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-            => Clone(original, parent, instantiateInWorldSpace, null, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-            => Clone(original, null, true, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-            => Clone(original, parent, true, position, rotation);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-            => (T)Instantiate((Object)original, parent);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Instantiate((Object)original, parent, worldPositionStays);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Instantiate((Object)original, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Instantiate((Object)original, position, rotation, parent);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
         /// <summary>
-        /// A GameObject (or a component's object) is cloned with its whole tree; any other object
-        /// (an asset such as a Material) is copied member by member.
+        /// A GameObject (or a component's object) is cloned with its whole tree, its local placement
+        /// kept under the parent; any other object (an asset such as a Material) is copied member by member.
         /// </summary>
-        private static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        private static Object Clone(Object original, Transform parent)
         {
             if (!Alive(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -90,7 +65,7 @@ namespace UnityEngine
                 copy._name = original.name + "(Clone)";
                 return copy;
             }
-            var map = Serialization.CloneTree(source, parent, worldSpace, position, rotation);
+            var map = Serialization.CloneTree(source, parent);
             return (Object)map[original];
         }
 
@@ -98,22 +73,15 @@ namespace UnityEngine
 
         #region Destroy and find
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-        /// <summary>The object goes at the end of the frame, or after t seconds of scaled time.</summary>
-        public static void Destroy(Object obj, float t)
+        /// <summary>The object goes at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (Alive(obj))
-                Engine.PendingDestroys.Add((obj, Engine.ScaledTime + t));
+                Engine.PendingDestroys.Add(obj);
         }
 
         [Obsolete("use Object.Destroy instead.")]
         public static void DestroyObject(Object obj) => Destroy(obj);
-
-        [Obsolete("use Object.Destroy instead.")]
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
-
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         /// <summary>Keeps the root object (and its children) across scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
@@ -123,13 +91,7 @@ namespace UnityEngine
                 go._keep = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static Object FindObjectOfType(Type type) => Find(type).FirstOrDefault();
-
-        public static T[] FindObjectsOfType<T>() where T : Object => Find(typeof(T)).Cast<T>().ToArray();
-
-        public static Object[] FindObjectsOfType(Type type) => Find(type).ToArray();
+        public static T FindObjectOfType<T>() where T : Object => (T)Find(typeof(T)).FirstOrDefault();
 
         /// <summary>Active objects (or their components) of the type, in hierarchy order.</summary>
         private static IEnumerable<Object> Find(Type type)
@@ -157,10 +119,6 @@ namespace UnityEngine
         internal bool _keep;
         private readonly Transform _transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
         }
@@ -181,15 +139,11 @@ namespace UnityEngine
         }
 
         public Transform transform => _transform;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => _activeSelf;
 
         public bool activeInHierarchy
             => _activeSelf && !_destroyed && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
-
-        public bool CompareTag(string otherTag) => tag == otherTag;
 
         /// <summary>Activating runs Awake/OnEnable below; deactivating runs OnDisable and stops coroutines.</summary>
         public void SetActive(bool value)
@@ -201,9 +155,6 @@ namespace UnityEngine
             Engine.ActiveChanged(this, was);
         }
 
-        public static GameObject Find(string name)
-            => Engine.Hierarchy().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-
         #region Components
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -214,9 +165,8 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type))
                 return _transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var required in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                        AddComponent(required);
+                if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null)
+                    AddComponent(req.m_Type0);
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
             if (component is MonoBehaviour behaviour && activeInHierarchy)
@@ -244,9 +194,6 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
             => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-            => InChildren(type, includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
             => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
@@ -281,21 +228,13 @@ namespace UnityEngine
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject?.transform;
 
-        public string tag
-        {
-            get => _gameObject.tag;
-            set => _gameObject.tag = value;
-        }
-
         public override string name
         {
             get => _gameObject?.name;
             set => _gameObject.name = value;
         }
 
-        public bool CompareTag(string otherTag) => _gameObject.CompareTag(otherTag);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -359,38 +298,24 @@ namespace UnityEngine
 
         public void StopAllCoroutines() => Engine.StopCoroutines(c => c._owner == this);
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
             var method = Engine.FindMethod(GetType(), methodName);
             if (method == null)
                 Debug.LogError($"Trying to Invoke method: {GetType().Name}.{methodName} couldn't be called.");
             else
-                Engine.Invokes.Add(new Engine.Invocation(this, method, Engine.ScaledTime + time, repeatRate));
+                Engine.Invokes.Add(new Engine.Invocation(this, method, Engine.ScaledTime + time));
         }
-
-        public void CancelInvoke() => Engine.Invokes.RemoveAll(i => i.Owner == this);
-
-        public void CancelInvoke(string methodName) => Engine.Invokes.RemoveAll(i => i.Owner == this && i.Method.Name == methodName);
-
-        public bool IsInvoking() => Engine.Invokes.Any(i => i.Owner == this);
-
-        public bool IsInvoking(string methodName) => Engine.Invokes.Any(i => i.Owner == this && i.Method.Name == methodName);
     }
 
     [Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
     public enum Space
     {
-        World,
         Self
     }
 
@@ -403,23 +328,8 @@ namespace UnityEngine
         internal Quaternion _localRotation = Quaternion.identity;
         internal Vector3 _localScale = Vector3.one;
 
-        public Vector3 localPosition
-        {
-            get => _localPosition;
-            set => _localPosition = value;
-        }
-
-        public Quaternion localRotation
-        {
-            get => _localRotation;
-            set => _localRotation = value;
-        }
-
-        public Vector3 localScale
-        {
-            get => _localScale;
-            set => _localScale = value;
-        }
+        public Vector3 localPosition => _localPosition;
+        public Quaternion localRotation => _localRotation;
 
         public Vector3 position
         {
@@ -435,27 +345,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => _localRotation.eulerAngles;
-            set => _localRotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
-        }
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             var local = _localRotation * Vector3.Scale(_localScale, point) + _localPosition;
@@ -468,33 +357,16 @@ namespace UnityEngine
             return Vector3.Scale(local, Inverse(_localScale));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
         private static Vector3 Inverse(Vector3 s)
             => new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z);
 
         #region Moving
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-            => position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Rotate(Quaternion.Euler(eulers), relativeTo);
+        /// <summary>Turns about its own axes (the only space the game's scripts use).</summary>
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => _localRotation = _localRotation * Quaternion.Euler(eulers);
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
             => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-            => Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
-
-        private void Rotate(Quaternion q, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-                _localRotation = _localRotation * q;
-            else
-                rotation = q * rotation;
-        }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -503,28 +375,20 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+        public void LookAt(Transform target) => LookAt(target.position);
 
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             var direction = worldPosition - position;
             if (direction.sqrMagnitude > 1e-10f)
-                rotation = Quaternion.LookRotation(direction, worldUp);
+                rotation = Quaternion.LookRotation(direction, Vector3.up);
         }
 
         #endregion
 
         #region Hierarchy
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value, true);
-        }
-
-        public Transform root => _parent == null ? this : _parent.root;
+        public Transform parent => _parent;
         public int childCount => _children.Count;
 
         public Transform GetChild(int index) => _children[index];
@@ -546,8 +410,6 @@ namespace UnityEngine
                     return null;
             return t;
         }
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         /// <summary>Reparents; moving between active and inactive parents runs the activation messages.</summary>
         public void SetParent(Transform p, bool worldPositionStays)
@@ -581,11 +443,10 @@ namespace UnityEngine
         #endregion
     }
 
-    /// <summary>A UI transform; anchoredPosition and sizeDelta are only kept.</summary>
+    /// <summary>A UI transform; anchoredPosition is only kept.</summary>
     public partial class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; }
     }
 
     #region Attributes
@@ -600,57 +461,34 @@ namespace UnityEngine
     {
     }
 
-    public abstract partial class PropertyAttribute : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class HeaderAttribute : PropertyAttribute
+    public partial class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) => this.header = header;
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class SpaceAttribute : PropertyAttribute
-    {
-        public readonly float height;
-        public SpaceAttribute() => height = 8f;
-        public SpaceAttribute(float height) => this.height = height;
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-
-        public RangeAttribute(float min, float max)
+        public HeaderAttribute(string header)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class TooltipAttribute : PropertyAttribute
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public partial class SpaceAttribute : Attribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) => this.tooltip = tooltip;
     }
 
-    /// <summary>AddComponent adds the named components first when they are missing.</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public partial class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max)
+        {
+        }
+    }
+
+    /// <summary>AddComponent adds the named component first when it is missing.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public partial class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent)
-            => m_Type1 = requiredComponent2;
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-            : this(requiredComponent, requiredComponent2) => m_Type2 = requiredComponent3;
     }
 
     #endregion

@@ -13,21 +13,12 @@ namespace UnityEngine
         protected Texture()
         {
         }
-
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
     public partial class Texture2D : Texture
     {
         internal Texture2D()
         {
-        }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -69,8 +60,6 @@ namespace UnityEngine
     {
         private Material[] _materials = { new Material { name = "Default-Material" } };
 
-        public bool enabled { get; set; } = true;
-
         public Material sharedMaterial
         {
             get => _materials.FirstOrDefault();
@@ -79,21 +68,12 @@ namespace UnityEngine
 
         public Material[] sharedMaterials
         {
-            get => (Material[])_materials.Clone();
             set => _materials = (Material[])value.Clone();
         }
 
-        public Material material
-        {
-            get => _materials.Length == 0 ? null : Instance(0);
-            set => sharedMaterial = value;
-        }
+        public Material material => _materials.Length == 0 ? null : Instance(0);
 
-        public Material[] materials
-        {
-            get => Enumerable.Range(0, _materials.Length).Select(Instance).ToArray();
-            set => sharedMaterials = value;
-        }
+        public Material[] materials => Enumerable.Range(0, _materials.Length).Select(Instance).ToArray();
 
         private Material Instance(int index)
         {
@@ -112,19 +92,8 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A camera; main is the first enabled active one tagged MainCamera, else any.</summary>
     public partial class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-
-        public static Camera main
-        {
-            get
-            {
-                var cameras = FindObjectsOfType<Camera>().Where(c => c.enabled).ToList();
-                return cameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
-            }
-        }
     }
 
     /// <summary>Editor drawing; does nothing here.</summary>
@@ -147,39 +116,27 @@ namespace UnityEngine
         public static void DrawWireSphere(Vector3 center, float radius)
         {
         }
-
-        public static void DrawLine(Vector3 from, Vector3 to)
-        {
-        }
     }
 
     public partial class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         [Obsolete("playbackSpeed property is deprecated. Use main.simulationSpeed instead.")]
         public float playbackSpeed { get; set; } = 1f;
 
         [Obsolete("emissionRate property is deprecated. Use emission.rateOverTime instead.")]
         public float emissionRate { get; set; } = 10f;
-
-        public void Play(bool withChildren = true) => isPlaying = true;
-        public void Stop(bool withChildren = true) => isPlaying = false;
     }
 
     #endregion
 
     #region Animation
 
-    /// <summary>Keeps the parameters and the state it is told; plays nothing.</summary>
+    /// <summary>Keeps the parameters it is told; plays nothing.</summary>
     public partial class Animator : Behaviour
     {
         private Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
         public float speed { get; set; } = 1f;
-
-        /// <summary>The state last given to Play.</summary>
-        public string currentState { get; private set; } = "";
 
         private T Get<T>(string name) => _parameters.TryGetValue(name, out var v) && v is T t ? t : default;
 
@@ -188,10 +145,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => _parameters[name] = value;
         public bool GetBool(string name) => Get<bool>(name);
         public void SetInteger(string name, int value) => _parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
-        public void SetFloat(string name, float value) => _parameters[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => currentState = stateName;
     }
 
     #endregion
@@ -203,35 +156,25 @@ namespace UnityEngine
         internal AudioClip()
         {
         }
-
-        public float length => 0f;
     }
 
-    /// <summary>Keeps its settings; isPlaying is true from Play until Stop or Pause.</summary>
+    /// <summary>Keeps its settings; isPlaying is true from Play until Stop.</summary>
     public partial class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public float maxDistance { get; set; } = 500f;
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-        }
     }
 
     public partial class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     #endregion
@@ -241,9 +184,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        Impulse = 1
     }
 
     /// <summary>Moves its bodies in fixed steps under gravity and forces; there is no collision detection.</summary>
@@ -265,97 +206,32 @@ namespace UnityEngine
     /// <summary>A body moved by gravity and the forces put on it, in fixed steps.</summary>
     public partial class Rigidbody : Component
     {
-        private Vector3 _velocity, _angularVelocity, _impulse, _acceleration, _torqueImpulse, _angularAcceleration;
-        private Vector3? _movePosition;
-        private bool _sleeping;
+        private Vector3 _impulse, _acceleration;
 
         public Rigidbody() => Physics.Bodies.Add(this);
 
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
+        public Vector3 velocity { get; set; }
+        public Vector3 position => transform.position;
 
-        public Vector3 velocity
-        {
-            get => _velocity;
-            set
-            {
-                _velocity = value;
-                _sleeping = false;
-            }
-        }
-
-        public Vector3 angularVelocity
-        {
-            get => _angularVelocity;
-            set
-            {
-                _angularVelocity = value;
-                _sleeping = false;
-            }
-        }
-
-        public Vector3 position
-        {
-            get => transform.position;
-            set => transform.position = value;
-        }
-
-        public Quaternion rotation
-        {
-            get => transform.rotation;
-            set => transform.rotation = value;
-        }
-
+        /// <summary>A force acts over the next step; an impulse changes the velocity at once.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-            => Add(force, mode, ref _impulse, ref _acceleration);
-
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-            => Add(torque, mode, ref _torqueImpulse, ref _angularAcceleration);
-
-        private void Add(Vector3 value, ForceMode mode, ref Vector3 impulse, ref Vector3 acceleration)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    acceleration += value / mass;
-                    break;
-                case ForceMode.Acceleration:
-                    acceleration += value;
-                    break;
-                case ForceMode.Impulse:
-                    impulse += value / mass;
-                    break;
-                default:
-                    impulse += value;
-                    break;
-            }
-            _sleeping = false;
+            if (mode == ForceMode.Impulse)
+                _impulse += force / mass;
+            else
+                _acceleration += force / mass;
         }
-
-        public void MovePosition(Vector3 target) => _movePosition = target;
-        public void Sleep() => _sleeping = true;
-        public void WakeUp() => _sleeping = false;
-        public bool IsSleeping() => _sleeping;
 
         internal void Step(float dt)
         {
-            if (_movePosition.HasValue)
-                transform.position = _movePosition.Value;
-            _movePosition = null;
-            if (!isKinematic && !_sleeping)
+            if (!isKinematic)
             {
-                _velocity += _impulse + (_acceleration + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
-                _velocity *= Mathf.Clamp01(1 - drag * dt);
-                _angularVelocity += _torqueImpulse + _angularAcceleration * dt;
-                _angularVelocity *= Mathf.Clamp01(1 - angularDrag * dt);
-                transform.position += _velocity * dt;
-                if (_angularVelocity.sqrMagnitude > 0)
-                    transform.rotation = Quaternion.AngleAxis(_angularVelocity.magnitude * dt * Mathf.Rad2Deg, _angularVelocity) * transform.rotation;
+                velocity += _impulse + (_acceleration + Physics.gravity) * dt;
+                transform.position += velocity * dt;
             }
-            _impulse = _acceleration = _torqueImpulse = _angularAcceleration = Vector3.zero;
+            _impulse = _acceleration = Vector3.zero;
         }
     }
 
@@ -363,7 +239,6 @@ namespace UnityEngine
     public partial class Collision
     {
         public GameObject gameObject { get; set; }
-        public Vector3 relativeVelocity { get; set; }
     }
 
     #endregion

@@ -11,14 +11,12 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public partial struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => !string.IsNullOrEmpty(name);
     }
 
     /// <summary>
@@ -68,7 +66,6 @@ namespace UnityEngine.SceneManagement
                 Engine.DestroyNow(root);
             EngineHost.Catch(Builders[_active.name]);
             operation.isDone = true;
-            operation.progress = 1f;
             EngineHost.Catch(() => sceneLoaded?.Invoke(_active, LoadSceneMode.Single));
         }
     }
@@ -81,13 +78,8 @@ namespace UnityEngine
     {
         private readonly byte[] _bytes;
 
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         internal TextAsset(byte[] bytes) => _bytes = bytes;
 
-        public byte[] bytes => _bytes;
         public string text => new StreamReader(new MemoryStream(_bytes), Encoding.UTF8).ReadToEnd();
     }
 
@@ -138,7 +130,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -152,33 +143,18 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => _store.Ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => _store.Floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => _store.Strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Set(key, _store.Ints, value);
-        public static void SetFloat(string key, float value) => Set(key, _store.Floats, value);
         public static void SetString(string key, string value) => Set(key, _store.Strings, value);
 
-        public static bool HasKey(string key)
-            => _store.Ints.ContainsKey(key) || _store.Floats.ContainsKey(key) || _store.Strings.ContainsKey(key);
+        public static bool HasKey(string key) => _store.Ints.ContainsKey(key) || _store.Strings.ContainsKey(key);
 
+        /// <summary>A key holds one kind of value: setting it drops any value of the other kind.</summary>
         private static void Set<T>(string key, Dictionary<string, T> into, T value)
         {
-            DeleteKey(key);
-            into[key] = value;
-            Save();
-        }
-
-        public static void DeleteKey(string key)
-        {
             _store.Ints.Remove(key);
-            _store.Floats.Remove(key);
             _store.Strings.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            _store = new Store();
+            into[key] = value;
             Save();
         }
 
@@ -191,19 +167,14 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        WindowsPlayer = 2,
-        IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13
     }
 
+    /// <summary>The language the application reports (the game reads its name).</summary>
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
-        Hungarian = 18
+        English = 10
     }
 
     /// <summary>The application: a desktop player in English with its data in the host's data folder.</summary>
@@ -215,6 +186,5 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         public static void OpenURL(string url) => Engine.Print("app", "open url " + url);
-        public static void Quit() => Engine.Print("app", "quit");
     }
 }

@@ -115,31 +115,15 @@ namespace UnityEngine
         /// Clones the tree under source; returns the map from each original object, component and
         /// plain object to its copy. The clone comes alive (Awake/OnEnable) where it is put.
         /// </summary>
-        internal static Dictionary<object, object> CloneTree(GameObject source, Transform parent, bool worldSpace,
-            Vector3? position, Quaternion? rotation)
+        internal static Dictionary<object, object> CloneTree(GameObject source, Transform parent)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CopyTree(source, map, false);
             root.name = source.name + "(Clone)";
             foreach (var pair in map.Where(p => p.Key is Component).ToList())
                 CopyFields(pair.Key, pair.Value, map);
-            var t = root.transform;
             if (parent != null)
-            {
-                Engine.Roots.Remove(root);
-                t._parent = parent;
-                parent._children.Add(t);
-            }
-            if (position.HasValue)
-            {
-                t.position = position.Value;
-                t.rotation = rotation.Value;
-            }
-            else if (worldSpace && parent != null)
-            {
-                t.position = source.transform.position;
-                t.rotation = source.transform.rotation;
-            }
+                PutUnder(root, parent);
             root._activeSelf = source._activeSelf;
             if (root.activeInHierarchy)
                 Engine.Activate(root);
@@ -148,7 +132,7 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<object, object> map, bool activeSelf)
         {
-            var copy = new GameObject(source.name, activeSelf) { tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name, activeSelf) { tag = source.tag };
             map[source] = copy;
             map[source.transform] = copy.transform;
             foreach (var component in source._components.Where(c => !(c is Transform) && !c._destroyed))
@@ -158,13 +142,16 @@ namespace UnityEngine
                 map[component] = clone;
             }
             foreach (var child in source.transform._children)
-            {
-                var childCopy = CopyTree(child.gameObject, map, child.gameObject._activeSelf);
-                Engine.Roots.Remove(childCopy);
-                childCopy.transform._parent = copy.transform;
-                copy.transform._children.Add(childCopy.transform);
-            }
+                PutUnder(CopyTree(child.gameObject, map, child.gameObject._activeSelf), copy.transform);
             return copy;
+        }
+
+        /// <summary>Moves a new root object under parent, keeping its local placement, without messages.</summary>
+        private static void PutUnder(GameObject go, Transform parent)
+        {
+            Engine.Roots.Remove(go);
+            go.transform._parent = parent;
+            parent._children.Add(go.transform);
         }
 
         private static void CopyFields(object source, object target, Dictionary<object, object> map)

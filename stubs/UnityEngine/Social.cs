@@ -6,16 +6,9 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public partial interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public partial interface ILocalUser : IUserProfile
+    public partial interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
         bool authenticated { get; }
     }
 }
@@ -26,16 +19,12 @@ namespace UnityEngine
     {
         private sealed class LocalUser : ILocalUser
         {
-            public string userName => "Player";
-            public string id => "local";
             public bool authenticated { get; set; }
 
-            public void Authenticate(Action<bool> callback) => Authenticate((ok, _) => callback?.Invoke(ok));
-
-            public void Authenticate(Action<bool, string> callback)
+            public void Authenticate(Action<bool> callback)
             {
                 authenticated = true;
-                callback?.Invoke(true, null);
+                callback?.Invoke(true);
             }
         }
 

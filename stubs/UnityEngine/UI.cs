@@ -47,7 +47,6 @@ namespace UnityEngine.Events
     public partial class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
 
         public void Invoke(T0 arg0)
         {
@@ -59,13 +58,9 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
+    /// <summary>Base of the UI components (the game's scripts import its namespace).</summary>
     public partial class UIBehaviour : MonoBehaviour
     {
-    }
-
-    public partial class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
     }
 }
 
@@ -77,30 +72,16 @@ namespace UnityEngine.UI
         public virtual Color color { get; set; } = Color.white;
     }
 
-    public partial class MaskableGraphic : Graphic
-    {
-    }
-
     /// <summary>A label; the start prints the text of the active ones.</summary>
-    public partial class Text : MaskableGraphic
+    public partial class Text : Graphic
     {
         public virtual string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
-    public partial class Image : MaskableGraphic
+    public partial class Image : Graphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public Type type { get; set; }
     }
 
     public partial class Selectable : UIBehaviour
@@ -148,42 +129,12 @@ namespace UnityEngine.UI
         {
         }
 
-        private float _value;
-
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-
-        /// <summary>Clamped to min..max; a new value raises onValueChanged.</summary>
-        public float value
-        {
-            get => _value;
-            set
-            {
-                value = Mathf.Clamp(value, minValue, maxValue);
-                if (_value == value)
-                    return;
-                _value = value;
-                onValueChanged.Invoke(value);
-            }
-        }
     }
 
     public partial class ScrollRect : UIBehaviour
     {
         public RectTransform content { get; set; }
-        public Vector2 normalizedPosition { get; set; }
-
-        public float horizontalNormalizedPosition
-        {
-            get => normalizedPosition.x;
-            set => normalizedPosition = new Vector2(value, normalizedPosition.y);
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get => normalizedPosition.y;
-            set => normalizedPosition = new Vector2(normalizedPosition.x, value);
-        }
+        public float horizontalNormalizedPosition { get; set; }
     }
 }

@@ -5,15 +5,12 @@
 using Assets.Content.Scripts.Core.Match.StrikeLogic;
 using UnityEngine;
 
+/// <summary>
+/// Where a shot crossed the goal; the callers only pass None.
+/// </summary>
 public enum Area
 {
-    None,
-    TopLeft,
-    TopCenter,
-    TopRight,
-    BottomLeft,
-    BottomCenter,
-    BottomRight
+    None
 }
 
 public class GoalDetermine : MonoBehaviour
@@ -85,26 +82,20 @@ public class GoalDetermine : MonoBehaviour
             bool isSaved = inFrame && GoalKeeperHorizontalFly.share.Covers(crossing.x);
             Debug.Log($"Ball crosses the goal line at x {crossing.x:0.0}, height {crossing.y:0.0}: "
                 + (isSaved ? "saved" : inFrame ? "goal" : "off target"));
-            Finish(inFrame && !isSaved, inFrame ? GetArea(crossing) : Area.None);
+            Finish(inFrame && !isSaved);
         }
         else if (flightTime > _timeout || flightTime > 0.5f && Shoot.share._ball.velocity.z <= 0.1f)
         {
             Debug.Log("The ball does not reach the goal line: missed");
-            Finish(false, Area.None);
+            Finish(false);
         }
 
         _lastPosition = position;
     }
 
-    private void Finish(bool isGoal, Area area)
+    private void Finish(bool isGoal)
     {
         _isShotInFlight = false;
-        EventFinishShoot?.Invoke(isGoal, area);
-    }
-
-    private Area GetArea(Vector3 crossing)
-    {
-        int column = crossing.x < -_goalHalfWidth / 3f ? 0 : crossing.x > _goalHalfWidth / 3f ? 2 : 1;
-        return (Area)(1 + column + (crossing.y < _goalHeight / 2f ? 3 : 0));
+        EventFinishShoot?.Invoke(isGoal, Area.None);
     }
 }

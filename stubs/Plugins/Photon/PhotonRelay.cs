@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Assets.Content.Scripts.System.ServerProvider.ServerRequest;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -26,17 +27,12 @@ internal static class PhotonRelay
     private static string _serverUrl;
 
     /// <summary>
-    /// Blocks until the server answers or fails. The address is read here, on the main thread:
-    /// GAME_SERVER_URL when set, else Resources/ServerSettings.
+    /// Blocks until the server answers or fails. The address is read here, on the main thread, as
+    /// the game's server client reads it.
     /// </summary>
     internal static bool Ping()
     {
-        string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-        if (string.IsNullOrEmpty(url))
-        {
-            url = Resources.Load<TextAsset>("ServerSettings").text;
-        }
-        _serverUrl = url.Trim().TrimEnd('/') + "/";
+        _serverUrl = ServerConnection.ReadBaseUrl();
 
         if (_pump == null)
         {
@@ -96,8 +92,7 @@ internal static class PhotonRelay
     }
 
     /// <summary>
-    /// Tags each value with its type, so Decode gives back the same boxed types; an enum goes as
-    /// its int.
+    /// Tags each value with its type, so Decode gives back the same boxed types.
     /// </summary>
     internal static JToken Encode(object value)
     {
@@ -107,8 +102,6 @@ internal static class PhotonRelay
                 return JValue.CreateNull();
             case Dictionary<byte, object> map:
                 return Tagged("dict", new JObject(map.Select(pair => new JProperty(pair.Key.ToString(), Encode(pair.Value)))));
-            case Enum _:
-                return Tagged("int", Convert.ToInt32(value));
             case int number:
                 return Tagged("int", number);
             case bool flag:
@@ -117,8 +110,6 @@ internal static class PhotonRelay
                 return Tagged("string", text);
             case float number:
                 return Tagged("float", number);
-            case float[] numbers:
-                return Tagged("float[]", new JArray(numbers));
             case Vector2 vector:
                 return Tagged("Vector2", new JArray(vector.x, vector.y));
             case Vector3 vector:
@@ -149,8 +140,6 @@ internal static class PhotonRelay
                 return (string)value;
             case "float":
                 return (float)value;
-            case "float[]":
-                return value.ToObject<float[]>();
             case "Vector2":
                 return new Vector2((float)value[0], (float)value[1]);
             case "Vector3":

@@ -9,13 +9,10 @@ using UnityEngine.UI;
 [RequireComponent(typeof(ScrollRect))]
 public class ScrollSnapRect : MonoBehaviour
 {
-    private int _currentPage;
-
     public void SetRatingPage(int page)
     {
-        _currentPage = page;
         var scrollRect = GetComponent<ScrollRect>();
         var pagesCount = scrollRect.content != null ? scrollRect.content.childCount : 0;
-        scrollRect.horizontalNormalizedPosition = pagesCount > 1 ? (float)_currentPage / (pagesCount - 1) : 0f;
+        scrollRect.horizontalNormalizedPosition = pagesCount > 1 ? (float)page / (pagesCount - 1) : 0f;
     }
 }

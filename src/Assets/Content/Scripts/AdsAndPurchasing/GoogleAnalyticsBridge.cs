@@ -1,16 +1,13 @@
 namespace Assets.Content.Scripts.AdsAndPurchasing
 {
     /// <summary>
-    /// The game's analytics calls, passed to the GoogleAnalyticsV4 component when it exists.
+    /// The game's analytics calls, passed to the GoogleAnalyticsV4 component.
     /// </summary>
     public static class GoogleAnalyticsBridge
     {
         public static void LogScreen(string screenName)
         {
-            if (GoogleAnalyticsV4.Instance)
-            {
-                GoogleAnalyticsV4.Instance.LogScreen(screenName);
-            }
+            GoogleAnalyticsV4.Instance.LogScreen(screenName);
         }
 
         /// <summary>
@@ -18,10 +15,7 @@ namespace Assets.Content.Scripts.AdsAndPurchasing
         /// </summary>
         public static void LogCupStage(string stageText)
         {
-            if (GoogleAnalyticsV4.Instance)
-            {
-                GoogleAnalyticsV4.Instance.LogEvent("Cup", "Stage", stageText, 0);
-            }
+            GoogleAnalyticsV4.Instance.LogEvent("Cup", "Stage", stageText, 0);
         }
     }
 }

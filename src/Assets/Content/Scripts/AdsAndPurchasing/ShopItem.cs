@@ -11,15 +11,10 @@ namespace Assets.Content.Scripts.AdsAndPurchasing
         [SerializeField] private string _productId;
 
         /// <summary>
-        /// onResult is true only when the purchase was paid; false also without the IAP service.
+        /// onResult is true only when the purchase was paid.
         /// </summary>
         public void Buy(Action<bool> onResult)
         {
-            if (!UnityIAP.Instance)
-            {
-                onResult(false);
-                return;
-            }
             UnityIAP.Instance.Buy(_productId, onResult);
         }
     }

@@ -1,12 +1,10 @@
 namespace Assets.Content.Scripts.AdsAndPurchasing
 {
     /// <summary>
-    /// What a watched rewarded ad pays for: a revived match, free energy, doubled match points.
+    /// What a watched rewarded ad pays for: a revived match.
     /// </summary>
     public enum WatchAdReason
     {
-        Revive,
-        Energy,
-        DoublePoints
+        Revive
     }
 }

@@ -94,11 +94,13 @@ namespace Assets.Content.Scripts.Core.PvP
       // Direct casts unbox, so each value must arrive boxed as exactly int; a long, short or byte
       // throws InvalidCastException here. Keys 0 to 3 must all be present, or the indexer throws
       // KeyNotFoundException.
-      int teamId = (int)inputData[0];
+      int actorNumber = (int)inputData[0];
       string name = inputData[1].ToString();
-      int ranking = (int)inputData[2];
-      int countryId = (int)inputData[3];
-      PvPEventsHolder.Instance.InvokeOnPlayerConnected(new PvPPlayerInfo(name, teamId, countryId, ranking));
+      int shootingPoints = (int)inputData[2];
+      int goalkeepingPoints = (int)inputData[3];
+      // PvPPlayerInfo takes goalkeeping points before shooting points, the reverse of the order
+      // they are read from the message.
+      PvPEventsHolder.Instance.InvokeOnPlayerConnected(new PvPPlayerInfo(name, actorNumber, goalkeepingPoints, shootingPoints));
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace Assets.Content.Scripts.Core.PvP.Common
     public enum PvPNetworkEventCode : byte
     {
         Event_PlayerConnected = 1,
-        Event_PlayerDisconnected,
         Event_WallStateSet,
         Event_BallPositionSet,
         Event_TurnPrepared,

@@ -21,12 +21,20 @@ namespace Assets.Content.Scripts.System.ServerProvider.ServerRequest
 
         public ServerConnection()
         {
+            _baseUrl = ReadBaseUrl();
+        }
+
+        /// <summary>
+        /// The server's address, ending in "/". The network stand-in reads it here too.
+        /// </summary>
+        public static string ReadBaseUrl()
+        {
             var url = Environment.GetEnvironmentVariable(ServerUrlVariable);
             if (string.IsNullOrEmpty(url))
             {
                 url = Resources.Load<TextAsset>(ServerSettingsPath).text;
             }
-            _baseUrl = url.Trim().TrimEnd('/') + "/";
+            return url.Trim().TrimEnd('/') + "/";
         }
 
         /// <summary>
