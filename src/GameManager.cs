@@ -7,6 +7,7 @@ using Assets.Content.Scripts.System;
 using Assets.Content.Scripts.Tutorials.Second;
 using Assets.Content.Scripts.UI;
 using Assets.Content.Scripts.UI.Screens;
+using Assets.Content.Scripts.UI.Screens.TeamSelection;
 using Assets.Content.Scripts.Utilities;
 using System;
 using System.Collections;
@@ -153,12 +154,13 @@ public class GameManager : MonoBehaviour
         ApplicationController.Instance.UiController.SimulateShowScreen(ScreenType.Start);
 
         // Saved progress is resumed only for the tournament recorded as current in player
-        // statistics; otherwise a team is chosen for a new cup.
+        // statistics; otherwise the Start screen stays shown, unless no cup is saved: then a team
+        // is chosen for a new cup.
         if (CupGameSavesExist && _currentCupTournament == PlayerStatisticsHandler.GetCurrentCupTournament())
         {
             ContinueCup();
         }
-        else
+        else if (!CupGameSavesExist)
         {
             GoToTeamSelection();
         }
@@ -166,7 +168,9 @@ public class GameManager : MonoBehaviour
 
     public void GoToTeamSelection()
     {
-        ApplicationController.Instance.UiController.ShowScreen(ScreenType.TeamSelection);
+        var uiController = ApplicationController.Instance.UiController;
+        uiController.ShowScreen(ScreenType.TeamSelection);
+        uiController.GetComponentInChildren<TeamSelection>().StartsCup = true;
     }
 
     public void GoToCupSelection()

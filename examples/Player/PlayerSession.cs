@@ -65,7 +65,10 @@ public class PlayerSession
         }
     }
 
-    /// <summary>Calls a public method of the first active, enabled component of that type name, as a button wired to it would.</summary>
+    /// <summary>
+    /// Calls a public method of the first active, enabled component of that type name, as a button wired to it would:
+    /// only a screen's (IScreen) or UIInputHandler's, what the scenes' buttons call.
+    /// </summary>
     private static string Press(string target, string argument)
     {
         int dot = target.LastIndexOf('.');
@@ -75,6 +78,8 @@ public class PlayerSession
         var component = ActiveComponents().FirstOrDefault(c => c.GetType().Name == typeName && (!(c is Behaviour b) || b.enabled));
         if (component == null)
             return $"no active {typeName}";
+        if (!(component is IScreen || component is UIInputHandler))
+            return $"press calls a screen or UIInputHandler only, as the scenes' buttons do; not {typeName}";
         var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
         if (method == null)

@@ -28,6 +28,25 @@ public class BootTests
     }
 
     [Fact]
+    public void ANewerVersionShowsTheNoticeOverLoginAndACriticalOneStopsTheBoot()
+    {
+        Game.StartServer(versions: (2, 1));
+        var session = Game.Boot();
+        var screen = session.Screen();
+        Assert.Contains("== LoginScreen ==\n", screen);
+        Assert.Contains("== NeedUpdateScreen ==", screen);
+        Assert.DoesNotContain("== LoadingScreen ==", screen);
+        screen = session.Execute("click CloseButton");
+        Assert.Contains("== LoginScreen ==", screen);
+        Assert.DoesNotContain("== NeedUpdateScreen ==", screen);
+
+        Game.StartServer(versions: (2, 2));
+        screen = Game.Boot().Screen();
+        Assert.Contains("== CriticalUpdateScreen ==", screen);
+        Assert.DoesNotContain("== LoginScreen ==", screen);
+    }
+
+    [Fact]
     public void ChangedCountryAndIdAreKeptAcrossRestarts()
     {
         var session = Game.Boot();

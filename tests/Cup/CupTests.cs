@@ -6,13 +6,13 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The offline cup as the menu drives it: the tournament's button and UIInputHandler's team handler,
+/// The offline cup as the menu drives it: the tournament's button and a team tapped in the list,
 /// each match started from the cup's screen. Past the first match, the test ends each match through
 /// the join the match scene uses (Cup.SetUserMatchResult, MatchController.OnMatchFinalized's handler).
 /// </summary>
 public class CupTests
 {
-    private const int CopaLibertadores = 2, TeamId = 70;
+    private const int CopaLibertadores = 2, TeamElement = 5;
 
     [Fact]
     public void ACupMatchPlayedInTheMatchSceneCountsInTheGroupTableAndTheMatchList()
@@ -82,7 +82,7 @@ public class CupTests
         Assert.Equal("silver", ResultIcon(session));
 
         Assert.Contains("== TeamSelection ==", session.Execute("click Tournament" + CopaLibertadores));
-        session.Execute("press UIInputHandler.OnTeamSelectButtonClicked " + TeamId);
+        session.Execute("click TeamSelectionElement(Clone) " + TeamElement);
         var screen = Knockout(session, 1, 1, 1);
         Assert.Contains("== VictoryScreen ==", screen);
         Assert.Contains("matchesValue: 6", screen);
@@ -112,7 +112,7 @@ public class CupTests
         Assert.Equal(1, Cup.Instance.Statistics.Matches);
 
         session = Boot(keepData: true);
-        Assert.Contains("== TeamSelection ==", PickCup(session, 1, team: null));
+        Assert.Contains("== StartScreen ==", PickCup(session, 1, team: null));
         var screen = PickCup(session, 0, team: null);
         Assert.Equal(table, Table(screen));
         Assert.Contains("currentGroupMatchNumber: 2", screen);
@@ -135,6 +135,34 @@ public class CupTests
         Assert.Contains("== TeamSelection ==", PickCup(session, 0, team: null));
     }
 
+    [Fact]
+    public void TheTeamListOutsideTheCupOnlyChangesTheTeamAndAnotherTournamentLeavesTheSavedCup()
+    {
+        var session = Boot();
+        PlayerPrefs.SetInt("FIRST_LAUNCH", 1);
+        // The list the cup opened, left without a pick, starts no cup when Start opens it next.
+        Assert.Contains("== TeamSelection ==", PickCup(session, 0, team: null));
+        session.Execute("press UIInputHandler.OnBackToStartScreenButtonClicked");
+        session.Execute("press StartScreen.OnShowAllTeamsButtonClicked");
+        Assert.Contains("== StartScreen ==", session.Execute("click TeamSelectionElement(Clone) 3"));
+        Assert.False(GameManager.Instance.CupGameSavesExist);
+
+        var table = Table(PickCup(session, CopaLibertadores));
+        var cupTeam = Cup.Instance.UserTeam.Name;
+        session.Execute("press UIInputHandler.OnOptionsButtonClicked");
+        session.Execute("press OptionsScreen.OnChangeTeamButtonClicked");
+        var team = EngineHost.GameObjects.Where(g => g.name == "TeamSelectionElement(Clone)").ElementAt(8)
+            .GetComponent<TeamSelectionElement>()._teamName.text;
+        Assert.Contains("== OptionsScreen ==", session.Execute("click TeamSelectionElement(Clone) 9"));
+        Assert.Contains("teamNameHolder: " + team.ToUpper(), session.Execute("press UIInputHandler.OnBackToStartScreenButtonClicked"));
+
+        var screen = PickCup(session, 0, team: null);
+        Assert.Contains("== StartScreen ==", screen);
+        Assert.DoesNotContain("== TeamSelection ==", screen);
+        Assert.Equal(table, Table(PickCup(session, CopaLibertadores, team: null)));
+        Assert.Equal(cupTeam, Cup.Instance.UserTeam.Name);
+    }
+
     private static PlayerSession Boot(bool keepData = false)
     {
         var session = Game.Boot(keepData);
@@ -143,11 +171,11 @@ public class CupTests
     }
 
     /// <summary>Cup selection, the tournament's button, then (when asked for) the team.</summary>
-    private static string PickCup(PlayerSession session, int tournament, int? team = TeamId)
+    private static string PickCup(PlayerSession session, int tournament, int? team = TeamElement)
     {
         session.Execute("press UIInputHandler.OnSelectCupButtonClicked");
         var screen = session.Execute("click Tournament" + tournament);
-        return team == null ? screen : session.Execute("press UIInputHandler.OnTeamSelectButtonClicked " + team);
+        return team == null ? screen : session.Execute("click TeamSelectionElement(Clone) " + team);
     }
 
     /// <summary>

@@ -48,7 +48,10 @@ public class EnergyAndStoreTests
         session.Execute("press StoreScreen.OnBuyEnergyButtonClicked");
         session.Execute("press StoreScreen.OnRemoveAdsButtonClicked");
         session.Execute("press StoreScreen.OnOptionsButtonClicked");
-        session.Execute("click restoreButton");
+        session.Execute("click RestoreButton");
+        Assert.Contains("[Billing] restore: 0 product(s)", Game.Log);
+        // Only what the scenes' buttons call is pressed: not the energy controller behind the purchase.
+        Assert.StartsWith("error: press calls a screen", session.Execute("press EnergyController.SetEndlessEnergyActivityState true"));
         var energy = ApplicationController.Instance.EnergyController;
         Assert.False(energy.EndlessEnergyIsActive);
         Assert.True(AdMob.NoAdsIsAlreadyPurchased);

@@ -32,9 +32,9 @@ public static class Game
 
     /// <summary>
     /// Starts a server with fresh state (stopping the one running), or none when offline; the next
-    /// Boot keeps it.
+    /// Boot keeps it. The game data it seeds from may have its build versions set.
     /// </summary>
-    public static void StartServer(bool seasonEnded = false, bool offline = false)
+    public static void StartServer(bool seasonEnded = false, bool offline = false, (int Current, int Critical)? versions = null)
     {
         _server?.Stop();
         _server = null;
@@ -43,7 +43,14 @@ public static class Game
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", $"http://127.0.0.1:{port}/");
         if (offline)
             return;
-        _server = new Server(port, Path.Combine(AppContext.BaseDirectory, "GameData", "GameData.json"), seasonEnded);
+        var seed = Path.Combine(AppContext.BaseDirectory, "GameData", "GameData.json");
+        if (versions != null)
+        {
+            var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(seed));
+            data["versions"] = new Newtonsoft.Json.Linq.JObject { ["current"] = versions.Value.Current, ["critical"] = versions.Value.Critical };
+            File.WriteAllText(seed = DataFolder + "-seed.json", data.ToString());
+        }
+        _server = new Server(port, seed, seasonEnded);
         _server.Start();
     }
 

@@ -95,6 +95,7 @@ public static partial class GameScenes
         var noAds = Add<NoAdButton>(options.gameObject, "NoAdButton");
         noAds.item = ShopItem(noAds.gameObject, Store.NoAdsProductId);
         Set(options, "_noAdButton", noAds);
+        Set(options, "_restoreButton", Add<RestoreButton>(options.gameObject, "RestoreButton"));
         Set(options, "_startNewGameButton", Tap(options.gameObject, "startNewGameButton", "NEW GAME", options.OnStartNewGameButtonClicked));
 
         var teams = Screen<TeamSelection>(ScreenType.TeamSelection);
@@ -190,7 +191,7 @@ public static partial class GameScenes
         Tap(warning.gameObject, "CloseButton", "BACK", warning.Close);
         Screen<QuickLoadingScreen>(ScreenType.QuickLoadingScreen);
         Screen<CriticalUpdateScreen>(ScreenType.CriticalUpdateScreen);
-        Screen<NeedUpdateScreen>(ScreenType.NeedUpdateScreen);
+        Tap(Screen<NeedUpdateScreen>(ScreenType.NeedUpdateScreen).gameObject, "CloseButton", "OK", ui.CloseScreen);
         Set(ui, "_screens", screens);
 
         var panel = Add<PlayerInfoPanel>(ui.gameObject, "PlayerInfoPanel");

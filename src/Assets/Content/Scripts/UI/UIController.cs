@@ -109,14 +109,16 @@ namespace Assets.Content.Scripts.UI
         }
 
         /// <summary>
-        /// Makes the type the current pool entry without opening it, so that closing the next
-        /// screen shown returns to it. If it is current already, it stays shown.
+        /// Makes the type the current pool entry and shows it as it was left, without opening it
+        /// again, so that closing the next screen shown returns to it. If it is current already, it
+        /// stays shown.
         /// </summary>
         public void SimulateShowScreen(ScreenType type)
         {
             if (_pool.Count == 0 || Current != type)
             {
                 MakeCurrent(type);
+                Root(type).SetActive(true);
             }
         }
 

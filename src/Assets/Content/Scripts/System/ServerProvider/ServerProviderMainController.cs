@@ -27,6 +27,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
         private bool _initialized;
         private bool _loading;
         private bool _loadFailed;
+        private bool _newerVersion;
 
         /// <summary>
         /// Requests still waiting for an answer; the quick-loading overlay stays up while any is.
@@ -91,6 +92,11 @@ namespace Assets.Content.Scripts.System.ServerProvider
                 _initialized = true;
                 EventsHolder.Instance.ServerProviderInitializeComplite();
             }
+
+            if (_newerVersion && !_loadFailed)
+            {
+                EventsHolder.Instance.ShowDownloadPanel();
+            }
         }
 
         private IEnumerator LoadStep(DownloadIndicator indicator, int index, string route, object body, Action<JToken> apply)
@@ -131,7 +137,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 
         /// <summary>
         /// Below the critical version the game stops at the critical-update panel. Below the
-        /// current one it shows the download panel (a newer version to download) and goes on.
+        /// current one the load goes on and ends with the download panel (a newer version to
+        /// download) over the screen the load hands over to.
         /// </summary>
         private void CheckVersions(JToken answer)
         {
@@ -142,10 +149,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
                 EventsHolder.Instance.ShowCriticalPanel();
                 return;
             }
-            if (buildVersion < (int)answer["current"])
-            {
-                EventsHolder.Instance.ShowDownloadPanel();
-            }
+            _newerVersion = buildVersion < (int)answer["current"];
         }
 
         /// <summary>

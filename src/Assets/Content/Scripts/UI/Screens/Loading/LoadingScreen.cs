@@ -9,8 +9,8 @@ using UnityEngine.UI;
 namespace Assets.Content.Scripts.UI.Screens.Loading
 {
     /// <summary>
-    /// Shows "current/total" progress while the server provider loads, then hands over to the login
-    /// screen when loading completes.
+    /// Shows "current/total" progress while the server provider loads, and closes itself when
+    /// loading completes.
     /// </summary>
     public class LoadingScreen : MonoBehaviour, IScreen
     {

@@ -10,7 +10,8 @@ namespace Assets.Content.Scripts.UI.Screens.TeamSelection
 {
     /// <summary>
     /// Screen that lists clubs for one tournament category and saves the chosen club; on first
-    /// launch the choice starts the tutorial instead of closing the screen.
+    /// launch the choice starts the tutorial instead of closing the screen. Opened for a new cup,
+    /// the choice starts that cup instead.
     /// </summary>
     public class TeamSelection : MonoBehaviour, IScreen
     {
@@ -63,6 +64,11 @@ namespace Assets.Content.Scripts.UI.Screens.TeamSelection
                 UpdateTeamsSliderContent();
             }
         }
+
+        /// <summary>
+        /// Set when the cup opens the list (GameManager.GoToTeamSelection); cleared when it is hidden.
+        /// </summary>
+        public bool StartsCup { get; set; }
 
         public void Initialize()
         {
@@ -198,8 +204,20 @@ namespace Assets.Content.Scripts.UI.Screens.TeamSelection
             }
         }
 
+        private void OnDisable()
+        {
+            StartsCup = false;
+        }
+
         private void OnTeamSelected(int teamID)
         {
+            if (StartsCup)
+            {
+                Close();
+                UIInputHandler.Instance.OnTeamSelectButtonClicked(teamID);
+                return;
+            }
+
             // The team is saved before UpdateTeam so the manager can read the new choice.
             SaveCurrentTeamNumber(teamID);
             Singleton<ApplicationController>.Instance.PvPTeamsManager.UpdateTeam();
