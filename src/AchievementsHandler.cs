@@ -62,6 +62,7 @@ public static class AchievementsHandler
 
     private static void CreateAchievements()
     {
+        _achievements.Clear();
         InitializeIds();
         // The entries are built from the Google Play id file only.
         AddAchievement(ConvertIdsToAchievements(_googlePlayIds.text));

@@ -32,6 +32,6 @@ public class AudioScenario : MonoBehaviour
         audioPlayers[nextAudio].Play();
         nextAudio++;
         if (nextAudio < audioPlayers.Length)
-            Invoke("PlayNext", delaysFromStart[nextAudio]);
+            Invoke("PlayNext", delaysFromStart[nextAudio] - (nextAudio > 1 ? delaysFromStart[nextAudio - 1] : 0));
     }
 }

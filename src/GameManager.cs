@@ -64,6 +64,7 @@ public class GameManager : MonoBehaviour
         else
         {
             DestroyObject(gameObject);
+            return;
         }
 
         RaiseInitializers();

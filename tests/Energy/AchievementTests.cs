@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Assets.Content.Scripts.Utilities;
 using Xunit;
 
 /// <summary>Achievements unlock by the statistics the match increments, once, and stay saved.</summary>
@@ -17,5 +19,12 @@ public class AchievementTests
         session.Execute("press UIInputHandler.OnAchievementsButtonClicked");
         Assert.Equal(2, PlayerStatisticsHandler.GetPlayerStatistics().ScoredGoals);
         Assert.Contains("[social] no achievements", Game.Log);
+
+        // A saved list of another length (an older version's) is built anew, not added to.
+        const string file = "/achievements.binary";
+        var saved = DataManagingUtility<List<Achievement>>.LoadDataWithBinarryFormatter(file);
+        DataManagingUtility<List<Achievement>>.SaveDataWithBinarryFormatter(saved.GetRange(0, 3), file);
+        Game.Boot(keepData: true);
+        Assert.Equal(saved.Count, DataManagingUtility<List<Achievement>>.LoadDataWithBinarryFormatter(file).Count);
     }
 }

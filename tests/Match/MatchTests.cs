@@ -132,7 +132,7 @@ public class MatchTests
     /// Play Online from Start (of a new player when no session is given); waits for the lobby's
     /// bot and the pre-match fly-over, swiping during the fly-over (which must not kick).
     /// </summary>
-    private static PlayerSession StartMatch(PlayerSession session = null)
+    internal static PlayerSession StartMatch(PlayerSession session = null)
     {
         if (session == null)
         {

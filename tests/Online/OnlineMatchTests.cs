@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using Assets.Content.Scripts.Core.Match.Ball;
+using Assets.Content.Scripts.Core.Match.MatchLogic;
 using Assets.Content.Scripts.Core.Match.StrikeLogic;
 using Assets.Content.Scripts.Core.Match.WallCore;
 using Assets.Content.Scripts.Core.PvP.Common;
@@ -102,6 +103,38 @@ public class OnlineMatchTests
         var screen = session.Execute("wait 1");
         Assert.Contains("Result: YOU LOSE", screen);
         Assert.Matches(@"Score: .+ 1 : 2 ", screen);
+
+        // The connection dropping after the end changes nothing: no disconnection window, the
+        // result stays and the match is not sent again.
+        PhotonNetwork.Disconnect();
+        screen = session.Execute("wait 1");
+        Assert.DoesNotContain("left the match", screen);
+        Assert.Matches(@"Score: .+ 1 : 2 ", screen);
+        Assert.Single(ApplicationController.Instance.DataBaseHolder.PlayerStatistic);
+    }
+
+    [Fact]
+    public void AfterABotMatchTheNextOnlineMatchIsAgainstTheRivalAndEndsOnce()
+    {
+        var session = Game.Boot();
+        session.Execute("press LoginScreen.Close");
+        MatchTests.StartMatch(session);
+        MatchTests.Play(session, "GMGMGMGM");
+        session.Execute("click BackToMenuButton");
+
+        // The rival, the master, kicks first: the player's match waits for it, as no bot does.
+        var (_, rival) = StartOnlineMatch(session);
+        rival.Until(() => session.Screen().Contains("UserGoalsCount"), "no match HUD");
+        session.Execute("wait 2");
+        Assert.False(MatchController.Instance.IsMyTurn);
+        rival.Send(Code.Event_TurnPrepared, null);
+        rival.Until(() => session.Screen().Contains("DiveLeftButton"), "no keeper turn");
+        rival.Send(Code.Event_ShotFinished, new Dictionary<byte, object> { { 0, 0 }, { 1, true } });
+        rival.Send(Code.Event_MatchEnded, null);
+        rival.Until(() => session.Screen().Contains("InMatchResultView"), "the match does not end");
+        Assert.Matches(@"Score: .+ 0 : 1 ", session.Execute("wait 1"));
+        Assert.Equal(2, ApplicationController.Instance.DataBaseHolder.PlayerStatistic.Count);
+        Assert.DoesNotContain("[error]", Game.Log);
     }
 
     [Fact]
@@ -118,14 +151,18 @@ public class OnlineMatchTests
     }
 
     /// <summary>
-    /// The rival opens the room (so it is the master); the player presses Play Online; they swap
-    /// their info, the player's screen shows the rival, and the rival's load brings both to the
-    /// match (what the rival sends next must still reach the loaded match).
+    /// The rival opens the room (so it is the master); the player (a new one unless a session is
+    /// given) presses Play Online; they swap their info, the player's screen shows the rival, and
+    /// the rival's load brings both to the match (what the rival sends next must still reach the
+    /// loaded match).
     /// </summary>
-    private static (PlayerSession, Rival) StartOnlineMatch()
+    private static (PlayerSession, Rival) StartOnlineMatch(PlayerSession session = null)
     {
-        var session = Game.Boot();
-        session.Execute("press LoginScreen.Close");
+        if (session == null)
+        {
+            session = Game.Boot();
+            session.Execute("press LoginScreen.Close");
+        }
         var rival = new Rival();
         session.Execute("press StartScreen.OnPlayOnlineButtonClicked");
         var me = ApplicationController.Instance.DataBaseHolder.PlayerInformation;

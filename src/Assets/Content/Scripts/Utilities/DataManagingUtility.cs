@@ -41,11 +41,10 @@ namespace Assets.Content.Scripts.Utilities
         public static T LoadDataWithBinarryFormatter(string fileName)
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Path + fileName, FileMode.Open);
-            T data_loaded = (T)bf.Deserialize(file);
-            file.Close();
-
-            return data_loaded;
+            using (FileStream file = File.Open(Path + fileName, FileMode.Open))
+            {
+                return (T)bf.Deserialize(file);
+            }
         }
 
         public static TType LoadDataFromResources<TType>(string filePath) where TType : Object
@@ -56,11 +55,10 @@ namespace Assets.Content.Scripts.Utilities
         public static T LoadDataFromStreamingAssetsWithBinarryFormatter(string fileName)
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(GetStreamingAssetPath(fileName), FileMode.Open);
-            T data_loaded = (T)bf.Deserialize(file);
-            file.Close();
-
-            return data_loaded;
+            using (FileStream file = File.Open(GetStreamingAssetPath(fileName), FileMode.Open))
+            {
+                return (T)bf.Deserialize(file);
+            }
         }
 
         #endregion
@@ -89,7 +87,10 @@ namespace Assets.Content.Scripts.Utilities
                 WWW reader = new WWW(oriPath);
                 while (!reader.isDone) { }
                 string realPath = Application.persistentDataPath + "/" + fileName;
-                File.WriteAllBytes(realPath, reader.bytes);
+                // A missing asset reads no bytes and writes no file, so the existence check stays
+                // false.
+                if (reader.bytes.Length > 0)
+                    File.WriteAllBytes(realPath, reader.bytes);
                 path = realPath;
             }
             else

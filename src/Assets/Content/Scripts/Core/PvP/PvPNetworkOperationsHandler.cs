@@ -24,10 +24,11 @@ namespace Assets.Content.Scripts.Core.PvP
 
     /// <summary>
     /// Each += here is paired with a -= in UnsignEvents, so handlers added here must also be
-    /// removed there.
+    /// removed there. Those are removed first, so Initialize and Start sign them once.
     /// </summary>
     private void SignEvents()
     {
+      UnsignEvents();
       PvPNetworkClient.OnPlayerConnected += OnPlayerConnectedListener;
       PvPNetworkClient.OnPlayerDisconnected += OnPlayerDisconnectedListener;
       PvPNetworkClient.OnWallStateSet += OnWallStateSetListener;

@@ -116,7 +116,7 @@ namespace Assets.Content.Scripts.Core.Match.Banners {
                     // Pauses on each whole frame, with 0.001 tolerance. Example: Step 0.25 pauses
                     // at 0, 0.25, 0.5 and 0.75. WaitForSeconds uses scaled time, and one banner's
                     // pause holds up every banner.
-                    if (Math.Abs(newOffsetY % _bannerConfigs[i].Step) < 0.001f) {
+                    if (Math.Abs(Math.IEEERemainder(newOffsetY, _bannerConfigs[i].Step)) < 0.001f) {
                         yield return new WaitForSeconds(_bannerConfigs[i].Delay);
                     }
                     _bannerConfigs[i].BannerMaterial.mainTextureOffset = new Vector2(_bannerConfigs[i].BannerMaterial.mainTextureOffset.x, newOffsetY);

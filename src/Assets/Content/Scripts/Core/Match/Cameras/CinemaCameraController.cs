@@ -18,6 +18,7 @@ namespace Assets.Content.Scripts.Core.Match.Cameras
         private int _debugCinemaRuleIndex;
 
         private CinemaCameraRule _currentCameraRule;
+        private Coroutine _rotationCoroutine;
 
         public event Action OnMoveStarted;
         public event Action OnMoveEnded;
@@ -90,12 +91,12 @@ namespace Assets.Content.Scripts.Core.Match.Cameras
 
         private void StartRotation()
         {
-            StartCoroutine(RotationCorotuine());
+            _rotationCoroutine = StartCoroutine(RotationCorotuine());
         }
 
         private void StopRotation()
         {
-            StopCoroutine(RotationCorotuine());
+            StopCoroutine(_rotationCoroutine);
         }
 
         private IEnumerator RotationCorotuine()

@@ -277,6 +277,9 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         {
             SignForMatchEvents();
             SignRequestResponseEvents();
+            // Known before the PvP events are signed, so a bot match neither signs nor keeps
+            // OnMatchEnded.
+            _playingWithBot = ApplicationController.Instance.PvPMatchLobby.PlayingWithFakeOpponent;
             SignPvPMatchEvents();
             ActivateStadiumBanners();
             ActivateAudience();
@@ -679,10 +682,16 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         }
 
         /// <summary>
-        /// When the opponent drops, the result is fixed as 3:0 for the user.
+        /// When the opponent drops during the match, the result is fixed as 3:0 for the user. Once
+        /// the result is shown, nothing changes.
         /// </summary>
         public void OnPlayerDisconnected()
         {
+            if (_inMatchResultView.gameObject.activeSelf)
+            {
+                return;
+            }
+
             DeactivateMatch();
             RejectStrike();
             _turnTimer.Stop();
@@ -694,11 +703,16 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         }
 
         /// <summary>
-        /// When the local connection drops, the result is 3:0 for the opponent. The view names the
-        /// user as the one who left.
+        /// When the local connection drops during the match, the result is 3:0 for the opponent. The
+        /// view names the user as the one who left.
         /// </summary>
         private void OnConnectionLost()
         {
+            if (_inMatchResultView.gameObject.activeSelf)
+            {
+                return;
+            }
+
             DeactivateMatch();
             RejectStrike();
             _turnTimer.Stop();
@@ -914,7 +928,7 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
 
             ResetObjectStates();
             // The turn timer is restarted on every turn, including the one that ended the match.
-            _turnTimer.StartTurn(GkTexturesCount);
+            _turnTimer.StartTurn((int)_timePerTurn);
         }
 
         private void ProceedTurnOwner()
@@ -1616,6 +1630,8 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         {
             _turnsCount = -1;
             _maxTurnsCount = TurnsPerMatch - 1;
+            _userShotsLeftCount = TurnsPerMatch;
+            _opponentShotsLeftCount = TurnsPerMatch;
             UserScore = 0;
             OpponentScore = 0;
             _useWall = false;

@@ -64,6 +64,8 @@ namespace Assets.Content.Scripts.Core.Match.Replay {
 
         private bool _isInitialized;
 
+        private Coroutine _replayCoroutine;
+
         private Assets.Content.Scripts.Core.Match.Ball.Ball _ball;
 
 
@@ -88,7 +90,7 @@ namespace Assets.Content.Scripts.Core.Match.Replay {
                 return;
             }
             ResetState();
-            StartCoroutine(ReplayCoroutine());
+            _replayCoroutine = StartCoroutine(ReplayCoroutine());
         }
 
         private void ResetShootPosition() {
@@ -99,6 +101,9 @@ namespace Assets.Content.Scripts.Core.Match.Replay {
         }
 
         public void StopReplay() {
+            if (_replayCoroutine != null) {
+                StopCoroutine(_replayCoroutine);
+            }
             _shootRecorder.ShouldReplay = false;
             _goalkeeperRecorder.StopReplay();
         }

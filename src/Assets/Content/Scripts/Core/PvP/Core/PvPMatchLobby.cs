@@ -44,6 +44,7 @@ namespace Assets.Content.Scripts.Core.PvP.Core {
         public void Join(PvPMatchCode matchType) {
             MyTeam = Singleton<ApplicationController>.Instance.PvPTeamsManager.MyTeam;
             CurrentPvPMatchType = matchType;
+            PlayingWithFakeOpponent = false;
         }
 
         public void Deactivate() {
