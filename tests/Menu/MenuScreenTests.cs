@@ -56,6 +56,20 @@ public class MenuScreenTests
         Assert.Equal("1", seasons[1].ElementInRatingViews[0].PositionHolder.text);
     }
 
+    [Fact]
+    public void ACountryChangeThatFailsCanBeTriedAgain()
+    {
+        var session = Game.Boot();
+        session.Execute("press LoginScreen.Close");
+        session.Execute("press StartScreen.OnOptionsButtonClicked");
+        session.Execute("press OptionsScreen.OnChangeCountryButtonClicked");
+        // The server the game talks to goes away; a fresh one serves the next test.
+        Game.StartServer();
+        session.Execute("click CountryView(Clone) 3");
+        Assert.Contains("== CountrySelectionScreen ==", session.Execute("click CountryView(Clone) 3"));
+        Assert.Equal(2, Regex.Matches(Game.Log, "ERROR: setCountry").Count);
+    }
+
     /// <summary>The rows under a rating table's content holder: name, points, highlighted.</summary>
     private static List<(string Name, int Points, bool Highlighted)> Rows(string holder)
         => EngineHost.GameObjects.First(g => g.activeInHierarchy && g.name == holder).GetComponentsInChildren<ElementInRatingView>()

@@ -33,7 +33,7 @@ public class PvPCupTests
         Assert.Contains("cupLevelValueHolder: LVL 2", session.Execute("click nextButton"));
         screen = session.Execute("press StartScreen.OnPVPCupButtonClicked");
         Assert.Contains("reward: 200", screen);
-        Assert.Contains("cupStageText: PLAY OFF 1/8", session.Execute("click alertButton"));
+        Assert.Matches("cupStageText: PLAY OFF 1/8\n(.|\n)*cupStageText: PLAY OFF 1/4", session.Execute("click alertButton"));
     }
 
     [Fact]

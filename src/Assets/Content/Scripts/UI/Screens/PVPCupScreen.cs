@@ -74,8 +74,8 @@ namespace Assets.Content.Scripts.UI.Screens {
             currentAnimator = gameObject.GetComponent<Animator>();
             setAnimatorBool("Idle");
 
-            // Must run before the home info update below, because InitCupInformation inside it
-            // loads _homePlayerInformation.
+            // Must run before the home info update below, because it loads
+            // _homePlayerInformation.
             checkCupStatus();
 
             ApplicationController.Instance.PvPMatchLobby.OnOpponentConnected += OnOpponentSet;
@@ -145,6 +145,7 @@ namespace Assets.Content.Scripts.UI.Screens {
                     alertButtonText.text = "TRY AGAIN";
                     setAnimatorBool("AlertWindow");
                     isCupLost = true;
+                    _homePlayerInformation = _uiController.GetData.PlayerInformation;
 
                     // Re-enables the intro alert for the cup that starts after the loss.
                     isInitCupScreenCheck = false;
@@ -153,6 +154,8 @@ namespace Assets.Content.Scripts.UI.Screens {
                 //If Won
                 case PvPCupStatusCode.Won:
                     InitCupInformation();
+                    // Re-enables the intro alert for the cup that starts after the win.
+                    isInitCupScreenCheck = false;
                     // Runs checkPreviousMatchStatus with the index past the last match, so the
                     // champion panel is set up before the win animation starts.
                     winLogic();
@@ -168,6 +171,9 @@ namespace Assets.Content.Scripts.UI.Screens {
             if (_currentPvPMatchIndex == 0) {
                 mainPannel.CupPannelStatusProperty = CupPannelStatus.Start;
                 nextPannel.CupPannelStatusProperty = CupPannelStatus.UnActive;
+                // A new cup shows again the panels that the last cup's final hid.
+                nextPannel.gameObject.SetActive(true);
+                FakePannel.SetActive(true);
 
                 isMainPannelAcive = true;
             } //Common match rules (for example 1/16)

@@ -94,11 +94,14 @@ namespace Assets.Content.Scripts.Core.PvP.OnlineCup
         }
 
         /// <summary>
-        /// A cup saved past its last match was won and still waits for its level rise.
+        /// A cup saved past its last match was won and still waits for its level rise. A load that
+        /// gives null starts a new cup.
         /// </summary>
         private void ContinuePvPCup()
         {
             LoadPvPCupParameters();
+            if (PvPCupParameters == null)
+                ResetPvPCup(false);
             if (PvPCupParameters.CurrentPvPMatchIndex == PvPMatchesCount)
             {
                 PvPCupStatus = PvPCupStatusCode.Won;
@@ -179,9 +182,8 @@ namespace Assets.Content.Scripts.Core.PvP.OnlineCup
         private void SavePvPCupParameters() => DataManagingUtility<PvPCupParameters>.SaveDataWithBinarryFormatter(PvPCupParameters, PvPCupDataFileName);
 
         /// <summary>
-        /// A failed or empty load falls back to default parameters. Those defaults have no match
-        /// array and level 0.
+        /// Gives null if the load does; an empty or unreadable file throws.
         /// </summary>
-        private void LoadPvPCupParameters() => PvPCupParameters = DataManagingUtility<PvPCupParameters>.LoadDataWithBinarryFormatter(PvPCupDataFileName) ?? new PvPCupParameters();
+        private void LoadPvPCupParameters() => PvPCupParameters = DataManagingUtility<PvPCupParameters>.LoadDataWithBinarryFormatter(PvPCupDataFileName);
     }
 }

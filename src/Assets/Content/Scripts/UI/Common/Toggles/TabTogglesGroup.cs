@@ -102,13 +102,14 @@ namespace Assets.Content.Scripts.UI.Common.Toggles
 
         private void OnToggleClicked()
         {
-            // If no toggle is on this is -1, and indexing the actions with it throws.
+            // If no toggle is on this is -1: every label goes idle and no action runs.
             int activeToggleIndex = GetActiveToggle();
 
             HighlightToggleLabel(activeToggleIndex);
 
             //Invoke all other actions depending on active toggle
-            _toggleActions[activeToggleIndex].Invoke();
+            if (activeToggleIndex >= 0)
+                _toggleActions[activeToggleIndex].Invoke();
         }
 
         private int GetActiveToggle()

@@ -56,8 +56,7 @@ namespace Assets.Content.Scripts.UI.Screens.CountrySelection
 
         private void OnCountrySelected(int countryId)
         {
-            // While a request is pending, further taps are ignored. After an error the flag stays
-            // set, so later taps are also ignored.
+            // While a request is pending, further taps are ignored.
             if (_requestIsSent)
             {
                 return;
@@ -73,6 +72,7 @@ namespace Assets.Content.Scripts.UI.Screens.CountrySelection
             else
             {
                 _uiController.GetData.PlayerInformation.CountryId = countryId;
+                _requestIsSent = false;
                 Close();
             }
         }
@@ -96,15 +96,15 @@ namespace Assets.Content.Scripts.UI.Screens.CountrySelection
 
         private void HandleRequestResponse(ServerProviderResponseStatus responseStatus)
         {
+            // The request is over either way, so after an error the player can tap again.
+            _requestIsSent = false;
+
             if (responseStatus == ServerProviderResponseStatus.Error)
             {
                 Debug.LogError(string.Format("[{0}][CheckErrors]ERROR: cannot change country!", GetType().Name));
                 return;
             }
 
-            // The flag is cleared only on success, so after an error the player cannot try again
-            // from this screen.
-            _requestIsSent = false;
             Close();
         }
 
@@ -115,6 +115,7 @@ namespace Assets.Content.Scripts.UI.Screens.CountrySelection
             {
                 // The id is copied to a local so each button's lambda keeps its own country.
                 var tempId = _countriesArray[i].countryId;
+                _countryViews[i].SelectButton.onClick.RemoveAllListeners();
                 _countryViews[i].SelectButton.onClick.AddListener(() => OnCountrySelected(tempId));
             }
         }

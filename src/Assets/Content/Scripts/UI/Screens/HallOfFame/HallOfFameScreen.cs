@@ -111,11 +111,10 @@ namespace Assets.Content.Scripts.UI.Screens.HallOfFame
                 _allSeasonsInfos = activeSeasonsInfos;
                 _allSeasonsInfos.Reverse();
 
-                // With 5 views per panel, 3 seasons give 1 panel, 10 give 3 and 12 give 3; the
-                // extra panel whenever seasons exceed the panel size is always enough to hold
-                // every view index i / 5.
+                // With 5 views per panel, 3 seasons give 1 panel, 10 give 2 and 12 give 3: just
+                // enough to hold every view index i / 5.
                 _panelsCount = _activeSeasonsDelta <= _seasonInfoViewsInPanelCount ? 
-                    1 : _activeSeasonsDelta / _seasonInfoViewsInPanelCount + 1;
+                    1 : (_activeSeasonsDelta - 1) / _seasonInfoViewsInPanelCount + 1;
                 
                 InitializeSeasonInfoPanelsArray(_panelsCount);
                 InitializeSeasonInfoViewsArray(_activeSeasonsDelta);

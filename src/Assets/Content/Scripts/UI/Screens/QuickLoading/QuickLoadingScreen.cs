@@ -128,9 +128,9 @@ namespace Assets.Content.Scripts.UI.Screens.QuickLoading
 
             while (true)
             {
-                // Each tick adds step * deltaTime, not the step alone. At 0.2 and 60 fps, that is
-                // about 0.0033 every 0.1 s. Once the fill reaches 1 it snaps back to 0.
-                _circleBarIcon.fillAmount = _circleBarIcon.fillAmount < 1f ? _circleBarIcon.fillAmount + _fillingStep * Time.deltaTime : 0f;
+                // Each tick adds the step: at 0.2 every 0.1 s the bar fills in about half a second.
+                // Once the fill reaches 1 it snaps back to 0.
+                _circleBarIcon.fillAmount = _circleBarIcon.fillAmount < 1f ? _circleBarIcon.fillAmount + _fillingStep : 0f;
 
                 // The loop only ends through StopFillingCircleBar or when this object is disabled.
                 yield return new WaitForSeconds(_fillingDelay);

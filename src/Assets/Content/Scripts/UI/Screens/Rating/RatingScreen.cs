@@ -566,7 +566,8 @@ namespace Assets.Content.Scripts.UI.Screens.Rating
                 _matchViews[i].SetGuestTeamIcon(_uiController.GetContentProvider.GetTeamIcon(matchModels[i].EnemyTeamId));
                 _matchViews[i].SetHomeScore(matchModels[i].SelfGoals);
                 _matchViews[i].SetGuestScore(matchModels[i].EnemyGoals);
-                _matchViews[i].SetMatchViewDependingOnResult(MatchResult.Draw);
+                _matchViews[i].SetMatchViewDependingOnResult(matchModels[i].SelfGoals > matchModels[i].EnemyGoals ? MatchResult.Won
+                    : matchModels[i].SelfGoals < matchModels[i].EnemyGoals ? MatchResult.Lose : MatchResult.Draw);
                 _matchViews[i].gameObject.SetActive(true);
             }
         }

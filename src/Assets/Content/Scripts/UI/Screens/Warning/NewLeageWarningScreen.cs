@@ -28,6 +28,7 @@ namespace Assets.Content.Scripts.UI.Screens.Warning
 
             UpdateCurrentStageInfo();
             UpdateCurrentMatchView();
+            UpdateRatingBar();
         }
         
         private void UpdateCurrentMatchView()

@@ -22,8 +22,8 @@ namespace Assets.Content.Scripts.UI.Screens._InMatchScreen
             // steps.
             _currentSpeed = fadingType == FadingType.FadingAfterMenu ? _fadingAfterMenuSpeed : _fadingBeforeKickSpeed;
             Reset();
-            // Calling this again while a fade is running starts a second coroutine, and both lower
-            // the alpha.
+            // A fade still running is stopped, so only the new one lowers the alpha.
+            StopAllCoroutines();
             StartCoroutine(FadingCoroutine());
         }
 

@@ -58,6 +58,7 @@ namespace Assets.Content.Scripts.UI.Screens.Cup.GroupStage
             {
                 // In automatic mode the tables stay unfilled, and the button only moves on to the
                 // next match.
+                _startPlayOffButton.onClick.RemoveAllListeners();
                 _startPlayOffButton.onClick.AddListener(() => _uiController.ShowScreen(ScreenType.NextMatch));
             }
         }

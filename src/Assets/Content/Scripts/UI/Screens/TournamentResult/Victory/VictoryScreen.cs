@@ -114,23 +114,26 @@ namespace Assets.Content.Scripts.UI.Screens.TournamentResult.Victory
         {
             if (_isDevWork)
             {
-                // Listeners are added on every Initialize and never removed, so each reopen adds
-                // another set.
+                // Listeners are cleared first so each reopen does not add another set.
+                _spedParticler_1.onValueChanged.RemoveAllListeners();
                 _spedParticler_1.onValueChanged.AddListener((float v) =>
                 {
                     _particleSystem_1.playbackSpeed = v;
                 });
                 
+                _countParticler_1.onValueChanged.RemoveAllListeners();
                 _countParticler_1.onValueChanged.AddListener((float v) =>
                 {
                     _particleSystem_1.emissionRate = (int)v;
                 });
                 
+                _spedParticler_2.onValueChanged.RemoveAllListeners();
                 _spedParticler_2.onValueChanged.AddListener((float v) =>
                 {
                     _particleSystem_2.playbackSpeed = v;
                 });
                 
+                _countParticler_2.onValueChanged.RemoveAllListeners();
                 _countParticler_2.onValueChanged.AddListener((float v) =>
                 {
                     _particleSystem_2.emissionRate = (int)v;
