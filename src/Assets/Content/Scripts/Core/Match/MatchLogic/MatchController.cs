@@ -277,8 +277,8 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         {
             SignForMatchEvents();
             SignRequestResponseEvents();
-            // Known before the PvP events are signed, so a bot match neither signs nor keeps
-            // OnMatchEnded.
+            // Read before the PvP events are signed (and once, for StartMatch too), so a bot match
+            // neither signs nor keeps OnMatchEnded.
             _playingWithBot = ApplicationController.Instance.PvPMatchLobby.PlayingWithFakeOpponent;
             SignPvPMatchEvents();
             ActivateStadiumBanners();
@@ -319,8 +319,6 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         /// </summary>
         private IEnumerator StartMatchCoroutine()
         {
-            _playingWithBot = ApplicationController.Instance.PvPMatchLobby.PlayingWithFakeOpponent;
-
             ApplicationController.Instance.UiController.gameObject.SetActive(false);
             InitializePvPState();
 
