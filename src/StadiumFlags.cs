@@ -22,13 +22,13 @@ public class StadiumFlags : MonoBehaviour
 
     private void SetFlags(int teamId, IList<MeshRenderer> teamFlagHolders)
     {
-        var _countryFlag = GetCountryFlag(teamId);
+        var countryFlag = GetCountryFlag(teamId);
 
         for (var i = 0; i < teamFlagHolders.Count; i++)
         {
             // Accessing .material gives each renderer its own material instance, so the flag
             // texture is not written into the shared material asset.
-            teamFlagHolders[i].material.mainTexture = _countryFlag;
+            teamFlagHolders[i].material.mainTexture = countryFlag;
         }
     }
 

@@ -149,9 +149,9 @@ namespace Assets.Content.Scripts.System
             // Later WriteLog calls are dropped while this stays false. Direct Debug.LogError calls
             // are not affected.
             GameLogger.EnableLogs = false;
-            // Despite its name, this returns true when any system object is missing. Awake then
-            // stops, and no service is initialized or subscribed.
-            if (SystemObjectsInitializationSucceeded())
+            // True when any system object is missing. Awake then stops, and no service is
+            // initialized or subscribed.
+            if (SystemObjectsInitializationFailed())
             {
                 return;
             }
@@ -180,7 +180,7 @@ namespace Assets.Content.Scripts.System
             InitializeGameLogicObjects();
             // True means an object is missing. Only when every game-logic object exists are they
             // initialized and the login screen shown.
-            if (!GameLogicObjectsInitializationSucceeded())
+            if (!GameLogicObjectsInitializationFailed())
             {
                 _playGamesConnector.Initialize();
                 _unityAds.Initialize();
@@ -335,7 +335,7 @@ namespace Assets.Content.Scripts.System
         /// Logs every missing object instead of stopping at the first one. Returns true if any of
         /// them is null.
         /// </summary>
-        private bool SystemObjectsInitializationSucceeded()
+        private bool SystemObjectsInitializationFailed()
         {
             bool wrong = false;
             if (_fileManager == null)
@@ -378,7 +378,7 @@ namespace Assets.Content.Scripts.System
         /// Same rule as the system check: true means at least one object is missing, and each
         /// missing one is logged.
         /// </summary>
-        private bool GameLogicObjectsInitializationSucceeded()
+        private bool GameLogicObjectsInitializationFailed()
         {
             bool wrong = false;
             if (_contentProvider == null)

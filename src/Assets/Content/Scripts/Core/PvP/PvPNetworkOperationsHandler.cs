@@ -95,13 +95,11 @@ namespace Assets.Content.Scripts.Core.PvP
       // Direct casts unbox, so each value must arrive boxed as exactly int; a long, short or byte
       // throws InvalidCastException here. Keys 0 to 3 must all be present, or the indexer throws
       // KeyNotFoundException.
-      int actorNumber = (int)inputData[0];
+      int teamId = (int)inputData[0];
       string name = inputData[1].ToString();
-      int shootingPoints = (int)inputData[2];
-      int goalkeepingPoints = (int)inputData[3];
-      // PvPPlayerInfo takes goalkeeping points before shooting points, the reverse of the order
-      // they are read from the message.
-      PvPEventsHolder.Instance.InvokeOnPlayerConnected(new PvPPlayerInfo(name, actorNumber, goalkeepingPoints, shootingPoints));
+      int ranking = (int)inputData[2];
+      int countryId = (int)inputData[3];
+      PvPEventsHolder.Instance.InvokeOnPlayerConnected(new PvPPlayerInfo(name, teamId, countryId, ranking));
     }
 
     /// <summary>
@@ -149,11 +147,11 @@ namespace Assets.Content.Scripts.Core.PvP
 
     public void OnShotFinishedListener(Dictionary<byte, object> inputData)
     {
-      // The score must arrive boxed as int, while the goal flag goes through Convert.ToBoolean and
+      // The turn count must arrive boxed as int, while the goal flag goes through Convert.ToBoolean and
       // also accepts numbers or "True"/"False" strings.
-      int scoredPoint = (int)inputData[0];
+      int turnsCount = (int)inputData[0];
       bool goal = Convert.ToBoolean(inputData[1]);
-      PvPEventsHolder.Instance.InvokeOnShotFinished(scoredPoint, goal);
+      PvPEventsHolder.Instance.InvokeOnShotFinished(turnsCount, goal);
     }
 
     public void OnMatchEndedListener(Dictionary<byte, object> inputData)

@@ -238,25 +238,21 @@ namespace Assets.Content.Scripts.UI.Screens {
             // Counts the stages left after the current one: with 4 matches and index 1 it is 2, so
             // the main label reads "PLAY OFF 1/4", the fake (previous) stage "1/8" and the locked
             // (next) stage "1/2". It is 0 on the last match and negative once every match is won.
-            int stageIterator = _pvpMatchesCount - _currentPvPMatchIndex - 1;
-            Debug.Log(stageIterator);
+            int stagesLeft = _pvpMatchesCount - _currentPvPMatchIndex - 1;
+            Debug.Log(stagesLeft);
 
-            if (stageIterator == 0) {
+            if (stagesLeft == 0) {
                 mainPannelLable = "FINAL";
                 // On the final, the previous stage is the semi-final, so 2^(0+1) gives "PLAY OFF
                 // 1/2".
-                float fakePower = Mathf.Pow(2f, stageIterator + 1);
-                fakePannelLable = "PLAY OFF 1/" + fakePower;
-            } else if (stageIterator > 0) {
-                float mainPower = Mathf.Pow(2, stageIterator);
-                mainPannelLable = "PLAY OFF 1/" + mainPower;
-                float fakePower = Mathf.Pow(2, (stageIterator + 1));
-                fakePannelLable = "PLAY OFF 1/" + fakePower;
+                fakePannelLable = "PLAY OFF 1/" + Mathf.Pow(2f, stagesLeft + 1);
+            } else if (stagesLeft > 0) {
+                mainPannelLable = "PLAY OFF 1/" + Mathf.Pow(2, stagesLeft);
+                fakePannelLable = "PLAY OFF 1/" + Mathf.Pow(2, (stagesLeft + 1));
                 // When the next stage is the last one, it is labelled "FINAL" rather than "PLAY
                 // OFF 1/1".
-                if (stageIterator - 1 != 0) {
-                    float lockedPower = Mathf.Pow(2, stageIterator - 1);
-                    lockedPannelLable = "PLAY OFF 1/" + lockedPower;
+                if (stagesLeft - 1 != 0) {
+                    lockedPannelLable = "PLAY OFF 1/" + Mathf.Pow(2, stagesLeft - 1);
                 } else {
                     lockedPannelLable = "FINAL";
                 }
@@ -323,22 +319,22 @@ namespace Assets.Content.Scripts.UI.Screens {
             nextPannel.SetHomeTeamInfo(homeTeamName, homeTeamIcon, homeCountryIcon, homeTeamPlayerName);
         }
         private void UpdatePreviousMatchGuestPlayersInfo() {
-            var worldTeamName = ApplicationController.Instance.ContentProvider.GetTeamName(_previousPvPMatch.GuestPlayerInfo.TeamId);
-            var worldTeamIcon = ApplicationController.Instance.ContentProvider.GetTeamIcon(_previousPvPMatch.GuestPlayerInfo.TeamId);
-            var worldCountryIcon = ApplicationController.Instance.ContentProvider.GetCountryFlag(_previousPvPMatch.GuestPlayerInfo.CountryId);
-            var worldTeamPlayerName = _previousPvPMatch.GuestPlayerInfo.Name;
+            var guestTeamName = ApplicationController.Instance.ContentProvider.GetTeamName(_previousPvPMatch.GuestPlayerInfo.TeamId);
+            var guestTeamIcon = ApplicationController.Instance.ContentProvider.GetTeamIcon(_previousPvPMatch.GuestPlayerInfo.TeamId);
+            var guestCountryIcon = ApplicationController.Instance.ContentProvider.GetCountryFlag(_previousPvPMatch.GuestPlayerInfo.CountryId);
+            var guestTeamPlayerName = _previousPvPMatch.GuestPlayerInfo.Name;
 
-            mainPannel.SetGuestTeamInfo(worldTeamName, worldTeamIcon, worldCountryIcon, worldTeamPlayerName);
-            nextPannel.SetGuestTeamInfo(worldTeamName, worldTeamIcon, worldCountryIcon, worldTeamPlayerName);
+            mainPannel.SetGuestTeamInfo(guestTeamName, guestTeamIcon, guestCountryIcon, guestTeamPlayerName);
+            nextPannel.SetGuestTeamInfo(guestTeamName, guestTeamIcon, guestCountryIcon, guestTeamPlayerName);
         }
         private void UpdateCurrentMatchGuestPlayersInfo() {
-            var worldTeamName = ApplicationController.Instance.PvPMatchLobby.OpponentTeam.Name;
-            var worldTeamIcon = ApplicationController.Instance.ContentProvider.GetTeamIcon(_guestPlayerInformation.TeamId);
-            var worldCountryIcon = ApplicationController.Instance.ContentProvider.GetCountryFlag(_guestPlayerInformation.CountryId);
-            var worldTeamPlayerName = _guestPlayerInformation.Name;
+            var guestTeamName = ApplicationController.Instance.PvPMatchLobby.OpponentTeam.Name;
+            var guestTeamIcon = ApplicationController.Instance.ContentProvider.GetTeamIcon(_guestPlayerInformation.TeamId);
+            var guestCountryIcon = ApplicationController.Instance.ContentProvider.GetCountryFlag(_guestPlayerInformation.CountryId);
+            var guestTeamPlayerName = _guestPlayerInformation.Name;
 
-            mainPannel.SetGuestTeamInfo(worldTeamName, worldTeamIcon, worldCountryIcon, worldTeamPlayerName);
-            nextPannel.SetGuestTeamInfo(worldTeamName, worldTeamIcon, worldCountryIcon, worldTeamPlayerName);
+            mainPannel.SetGuestTeamInfo(guestTeamName, guestTeamIcon, guestCountryIcon, guestTeamPlayerName);
+            nextPannel.SetGuestTeamInfo(guestTeamName, guestTeamIcon, guestCountryIcon, guestTeamPlayerName);
         }
 
         public void OnHomeButtonClicked() {

@@ -49,8 +49,8 @@ namespace Assets.Content.Scripts.Core.Pawn.Appearance {
         public void GenerateAppearance(int hairIndex, int beardIndex, int faceIndex, int bootsIndex) {
             ResetAppearance();
             ActivateHeadAppearance(hairIndex, beardIndex);
-            ActivateRandomBodySkinAppearance(faceIndex);
-            ActivateRandomBootsAppearance(bootsIndex);
+            ActivateBodySkinAppearance(faceIndex);
+            ActivateBootsAppearance(bootsIndex);
         }
 
         public void SetUniform(int teamId) {
@@ -76,7 +76,7 @@ namespace Assets.Content.Scripts.Core.Pawn.Appearance {
                 .mainTexture = Singleton<ApplicationController>.Instance.ContentProvider.GetPlayerBootsTexture(UnityEngine.Random.Range(0, _bootsTexturesMaxIndex));
         }
 
-        private void ActivateRandomBootsAppearance(int index) {
+        private void ActivateBootsAppearance(int index) {
             _bodyMesh.materials.ToList()
                 .Find(v => v.name == _bootsMaterialName + " (Instance)")
                 .mainTexture = Singleton<ApplicationController>.Instance.ContentProvider.GetPlayerBootsTexture(index);
@@ -89,7 +89,7 @@ namespace Assets.Content.Scripts.Core.Pawn.Appearance {
                         PlayerPawnAppearanceConfig.SkinColors.Length)];
         }
 
-        private void ActivateRandomBodySkinAppearance(int index) {
+        private void ActivateBodySkinAppearance(int index) {
             _bodyMesh.materials.ToList()
                 .Find(v => v.name == _skinMaterialName + " (Instance)").color =
                     PlayerPawnAppearanceConfig.SkinColors[index];

@@ -257,8 +257,7 @@ namespace Assets.Content.Scripts.UI.Screens.Rating
          /// </summary>
          string ConvertDate(string date)
         {
-            string datesToShow = date.Substring(5);
-            return datesToShow;
+            return date.Substring(5);
         }
 
 
@@ -548,9 +547,9 @@ namespace Assets.Content.Scripts.UI.Screens.Rating
             InitializeMatchViews(matchModels);
         }
 
-        private void InitializeMatchesTable(int numberOfTeams) {
-            InitializeMatchViewsArray(numberOfTeams);
-            InstantiateMatchViews(numberOfTeams);
+        private void InitializeMatchesTable(int numberOfMatches) {
+            InitializeMatchViewsArray(numberOfMatches);
+            InstantiateMatchViews(numberOfMatches);
 
             _matchesViewsAreInitialized = true;
         }

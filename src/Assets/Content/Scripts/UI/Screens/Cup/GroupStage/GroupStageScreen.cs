@@ -198,13 +198,10 @@ namespace Assets.Content.Scripts.UI.Screens.Cup.GroupStage
             InitializeMatchViews(matchModels);
         }
 
-        /// <summary>
-        /// The argument is the number of matches, despite its name.
-        /// </summary>
-        private void InitializeMatchesTable(int numberOfTeams)
+        private void InitializeMatchesTable(int numberOfMatches)
         {
-            InitializeMatchViewsArray(numberOfTeams);
-            InstantiateMatchViews(numberOfTeams);
+            InitializeMatchViewsArray(numberOfMatches);
+            InstantiateMatchViews(numberOfMatches);
 
             _matchesViewsAreInitialized = true;
         }
