@@ -114,23 +114,23 @@ public static class AchievementsHandler
     private static void SaveAchievements()
     {
         // Save, load, clear and the existence check all share this file name.
-        DataManagingUtility<List<Achievement>>.SaveDataWithBinarryFormatter(_achievements, "/achievements.binary");
+        DataManagingUtility<List<Achievement>>.SaveDataWithBinarryFormatter(_achievements, DataFileNames.AchievementsDataFileName);
     }
 
     private static void LoadAchievements()
     {
         _achievements =
-            DataManagingUtility<List<Achievement>>.LoadDataWithBinarryFormatter("/achievements.binary");
+            DataManagingUtility<List<Achievement>>.LoadDataWithBinarryFormatter(DataFileNames.AchievementsDataFileName);
     }
 
     public static void DeleteAchievementsData()
     {
-        DataManagingUtility<List<Achievement>>.ClearData("/achievements.binary");
+        DataManagingUtility<List<Achievement>>.ClearData(DataFileNames.AchievementsDataFileName);
     }
 
     private static bool AchievementsExist()
     {
-        return DataManagingUtility<List<Achievement>>.DataExists("/achievements.binary");
+        return DataManagingUtility<List<Achievement>>.DataExists(DataFileNames.AchievementsDataFileName);
     }
 
     #endregion

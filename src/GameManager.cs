@@ -34,7 +34,7 @@ public class GameManager : MonoBehaviour
     public bool CupGameSavesExist
     {
         // Saved cup data counts only when the cup marker equals 1 and the save file is present.
-        get { return Cup.Instance.CupMarker == 1 && DataManagingUtility<CupData>.DataExists("/Cup_save.binary"); }
+        get { return Cup.Instance.CupMarker == 1 && DataManagingUtility<CupData>.DataExists(DataFileNames.CupDataFileName); }
     }
 
     public ICompetition CurrentCompetition

@@ -204,8 +204,8 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         private int _homeTeamGKRandomTextureId;
         private int _guestTeamGKRandomTextureId;
 
-        private int _userShotsLeftCount = 5;
-        private int _opponentShotsLeftCount = 5;
+        private int _userShotsLeftCount = TurnsPerMatch;
+        private int _opponentShotsLeftCount = TurnsPerMatch;
         private const int GkTexturesCount = 10;
 
         private bool _notSaved;
@@ -293,10 +293,10 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         /// </summary>
         private void OnDestroy()
         {
-            UIController _UIController = ApplicationController.Instance.UiController;
-            if (_UIController)
+            UIController uiController = ApplicationController.Instance.UiController;
+            if (uiController)
             {
-                _UIController.gameObject.SetActive(true);   
+                uiController.gameObject.SetActive(true);   
             }
 
             UnSignForMatchEvents();
@@ -1664,12 +1664,12 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
                 : ApplicationController.Instance.ContentProvider.GetCountryFlag(opponentInfo.CountryId);
 
             // The user's own name is prefixed. The opponent's name is shown as it is.
-            var playerPrefix = _isMyTurn
+            var playerName = _isMyTurn
                 ? $"player{userInfo.Name}"
                 : ApplicationController.Instance.PvPMatchLobby.OpponentPlayerInfo.Name;
 
             _nextTurnAnnouncer.Initialize();
-            _nextTurnAnnouncer.InitializeMessage(flagSprite, playerPrefix, _isMyTurn);
+            _nextTurnAnnouncer.InitializeMessage(flagSprite, playerName, _isMyTurn);
         }
         #endregion
 
@@ -1680,12 +1680,10 @@ namespace Assets.Content.Scripts.Core.Match.MatchLogic
         /// </summary>
         public Dictionary<byte, object> DEBUG_PackObjectToDictionary(object data)
         {
-            var dict = new Dictionary<byte, object>
+            return new Dictionary<byte, object>
             {
                 { 0, data }
             };
-
-            return dict;
         }
 
         public void DEBUG_CompleteTurn()
