@@ -370,7 +370,7 @@ public class Cup : ICompetition
                 PlayerStatisticsHandler.IncrementSecondPlaces();
             }
 
-            _afterMatchEvent = userWon ? (Action)(() => OnUserWon?.Invoke()) : () => OnUserTookSecondPlace?.Invoke();
+            _afterMatchEvent = userWon ? () => OnUserWon?.Invoke() : () => OnUserTookSecondPlace?.Invoke();
             return;
         }
 

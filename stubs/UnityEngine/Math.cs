@@ -184,7 +184,7 @@ namespace UnityEngine
         /// <summary>min and max inclusive.</summary>
         public static float Range(float min, float max) => min + (max - min) * value;
 
-        public static float value => (float)_random.Next(0, 16777217) / 16777216f;
+        public static float value => _random.Next(0, 16777217) / 16777216f;
     }
 
     public partial struct Color : IEquatable<Color>

@@ -52,12 +52,12 @@ public class BootTests
         var session = Game.Boot();
         var name = Regex.Match(session.Screen(), @"nameHolder: (player\d+)").Groups[1].Value;
         session.Execute("press LoginScreen.OnChangeCountryButtonClicked");
-        var screen = session.Execute("click CountryView(Clone) 3");
+        session.Execute("click CountryView(Clone) 3");
         Assert.Contains("== LoginScreen ==", session.Execute("wait 1"));
         var country = Regex.Match(session.Execute("screen"), @"countryNameHolder: (.+)").Groups[1].Value;
         Assert.NotEqual("England", country);
 
-        screen = Game.Boot(keepData: true).Screen();
+        var screen = Game.Boot(keepData: true).Screen();
         Assert.Contains("nameHolder: " + name, screen);
         Assert.Contains("countryNameHolder: " + country, screen);
     }

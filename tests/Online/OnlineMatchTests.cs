@@ -167,7 +167,7 @@ public class OnlineMatchTests
         session.Execute("press StartScreen.OnPlayOnlineButtonClicked");
         var me = ApplicationController.Instance.DataBaseHolder.PlayerInformation;
         var info = rival.Await(Code.Event_PlayerConnected);
-        Assert.Equal((object)ApplicationController.Instance.PvPTeamsManager.MyTeamId, info[0]);
+        Assert.Equal(ApplicationController.Instance.PvPTeamsManager.MyTeamId, info[0]);
         Assert.Equal((me.Name, me.Ranking, me.CountryId), ((string)info[1], (int)info[2], (int)info[3]));
 
         rival.Send(Code.Event_PlayerConnected, new Dictionary<byte, object> { { 0, 7 }, { 1, "rival" }, { 2, 40 }, { 3, 2 } });

@@ -362,8 +362,7 @@ public static partial class GameScenes
     /// <summary>The 3D player shown on a screen: its animator manager needs the Animator beside it.</summary>
     private static PawnAnimatorControllerManager PlayerModel(GameObject parent)
     {
-        var model = Add<Animator>(parent, "PlayerModel").gameObject;
-        return model.AddComponent<PawnAnimatorControllerManager>();
+        return Add<Animator>(parent, "PlayerModel").gameObject.AddComponent<PawnAnimatorControllerManager>();
     }
 
     private static GameObject Child(GameObject parent, string name, bool active = true)

@@ -29,22 +29,22 @@ namespace Assets.Content.Scripts.UI
 
         public UnityEngine.Texture GetPlayerModelTexture(int teamId)
         {
-            return (UnityEngine.Texture)UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Player/" + teamId);
+            return UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Player/" + teamId);
         }
 
         public UnityEngine.Texture GetPlayerBootsTexture(int id)
         {
-            return (UnityEngine.Texture)UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Boots/" + id);
+            return UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Boots/" + id);
         }
 
         public UnityEngine.Texture GetPlayerSkinTexture(int id)
         {
-            return (UnityEngine.Texture)UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Skin/" + id);
+            return UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Skin/" + id);
         }
 
         public UnityEngine.Texture GetGoalkeeperModelTexture(int teamId)
         {
-            return (UnityEngine.Texture)UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Goalkeeper/" + teamId);
+            return UnityEngine.Resources.Load<UnityEngine.Texture>("Uniform/Goalkeeper/" + teamId);
         }
 
         /// <summary>

@@ -107,8 +107,7 @@ namespace Assets.Content.Scripts.UI.Screens.HallOfFame
                 // Takes the first _activeSeasonsDelta seasons and reverses them, so the list runs
                 // from the last of those back to the first.
                 _allSeasonsInfos = ApplicationController.Instance.DataBaseHolder.AllSeasonsInfo.ToArray().ToList();
-                List<AllSeasonsInfo> activeSeasonsInfos = _allSeasonsInfos.Take(_activeSeasonsDelta).ToList();
-                _allSeasonsInfos = activeSeasonsInfos;
+                _allSeasonsInfos = _allSeasonsInfos.Take(_activeSeasonsDelta).ToList();
                 _allSeasonsInfos.Reverse();
 
                 // With 5 views per panel, 3 seasons give 1 panel, 10 give 2 and 12 give 3: just

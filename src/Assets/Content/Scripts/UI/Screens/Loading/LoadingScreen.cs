@@ -63,10 +63,8 @@ namespace Assets.Content.Scripts.UI.Screens.Loading
 
         private void UpdateStatus(DownloadStatus downloadStatus)
         {
-            var indicatorValueInt = downloadStatus.Index;
-            var indicatorMaxValueInt =
-                _downloadStatusArgumentMaxValues[(int)downloadStatus.Indicator];
-            UpdateProgressLine(indicatorValueInt, indicatorMaxValueInt);
+            UpdateProgressLine(downloadStatus.Index,
+                _downloadStatusArgumentMaxValues[(int)downloadStatus.Indicator]);
         }
 
         /// <summary>

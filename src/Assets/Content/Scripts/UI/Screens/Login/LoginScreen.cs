@@ -77,9 +77,7 @@ namespace Assets.Content.Scripts.UI.Screens.Login
         /// </summary>
         private string GetUserName()
         {
-            int intName = 0;
-            var result = int.TryParse(_playerInformation.Name, out intName);
-            if (result)
+            if (int.TryParse(_playerInformation.Name, out _))
                 return $"player{_playerInformation.Name}";
             return _playerInformation.Name;
         }

@@ -127,9 +127,7 @@ namespace Assets.Content.Scripts.UI.Screens.Options
 
         private string GetUserName()
         {
-            int intName = 0;
-            var result = int.TryParse(_uiController.GetData.PlayerInformation.Name, out intName);
-            if (result)
+            if (int.TryParse(_uiController.GetData.PlayerInformation.Name, out _))
                 return $"player{_uiController.GetData.PlayerInformation.Name}";
             return _uiController.GetData.PlayerInformation.Name;
         }

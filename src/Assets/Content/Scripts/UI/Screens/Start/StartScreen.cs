@@ -42,9 +42,6 @@ namespace Assets.Content.Scripts.UI.Screens.Start
         [SerializeField]
         private Text _cupLevelValueHolder;
 
-        /// <summary>
-        /// Unused in the shown code. Kept as it stands.
-        /// </summary>
         private int TeamsNumber => _uiController.GetData.TeamsList.Count;
 
         public void Initialize()
